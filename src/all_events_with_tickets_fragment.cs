@@ -194,7 +194,7 @@ namespace cyvelin
 		}
 
 		public static void fetchEventList(){
-			DbConnect db = new DbConnect ();
+			DbConnect.DbConnect db = new DbConnect.DbConnect ();
 
 			using (var conn = db.InitilizeDb ())
 			{

@@ -105,7 +105,7 @@ namespace cyvelin
             {
                 public ProgressDialog _progressDialog;
                 private string email;
-                private UrbozRestResult urbozrest;
+                private BelverixRestResult urbozrest;
                 private string conektaId;
                 public Android.App.Activity ctx;
 
@@ -133,9 +133,9 @@ namespace cyvelin
                     toastmsj = urbozrest.message;
                 }
 
-                UrbozRestResult AskList()
+                BelverixRestResult AskList()
                 {
-                    UrbozRestResult response = new UrbozRestResult();
+                    BelverixRestResult response = new BelverixRestResult();
                     var wsapi = new FromWhere().DomainConnect() + "api/pay/ForwardEmail";
                     string json = "{\"email\" : \""+email+ "\",\"urbozToken\" : \"YOUR_URBOZ_TOKEN\",\"conektaId\" : \"" + conektaId + "\",\"userId\" :  " + deposit_fragment.user.UserId + "}";
 
@@ -145,12 +145,12 @@ namespace cyvelin
                         {
                             wc.Headers.Add(HttpRequestHeader.ContentType, "application/json");
                             var a = wc.UploadString(wsapi, json);
-                            response = JsonConvert.DeserializeObject<UrbozRestResult>(JsonConvert.DeserializeObject(a).ToString());
+                            response = JsonConvert.DeserializeObject<BelverixRestResult>(JsonConvert.DeserializeObject(a).ToString());
                         }
                     }
                     catch (Exception)
                     {
-                        response = new UrbozRestResult() { success = false, message = "Error de red."};
+                        response = new BelverixRestResult() { success = false, message = "Error de red."};
                     }
 
                     return response;
@@ -165,7 +165,7 @@ namespace cyvelin
         {
             var view = inflater.Inflate(Resource.Layout.deposit_ticket_layout, container, false);
 
-            DbConnect DB = new DbConnect();
+            DbConnect.DbConnect DB = new DbConnect.DbConnect();
             var db = DB.InitilizeDb();
             using (db)
             {
@@ -197,7 +197,7 @@ namespace cyvelin
         public override void OnDestroyView()
         {
             base.OnDestroyView();
-            var _intent = new Intent(Activity, typeof(UrbozApp));
+            var _intent = new Intent(Activity, typeof(BelverixApp));
             _intent.PutExtra("path", 1);
             Activity.StartActivity(_intent);
         }

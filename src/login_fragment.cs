@@ -106,7 +106,7 @@ namespace cyvelin
 					if (Convert.ToBoolean (response ["success"].ToString ())) {
 						
 						JObject userInfo = (response ["userInfo"] as JObject);
-						DbConnect db = new DbConnect ();
+						DbConnect.DbConnect db = new DbConnect.DbConnect ();
 						var dbconn = db.InitilizeDb ();
 						using (dbconn) {
 							DbConnect.UserTable user = new DbConnect.UserTable ();
@@ -118,7 +118,7 @@ namespace cyvelin
 							user.lastName = userInfo["lastName"].ToString();
 							user.Email = userInfo["email"].ToString();
 							user.cellPhone = userInfo["telephone"].ToString();
-							dbconn.Insert (user);
+							dbconn.InsertOrReplace (user);
 							((Aplicacion)ctx.Application).setUser (user);
 							FM.BeginTransaction ();
 							_progressDialog.Hide ();

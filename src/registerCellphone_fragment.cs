@@ -94,7 +94,7 @@ namespace cyvelin
                 {
                     using (WebClient wc = new WebClient())
                     {
-                        string uriresult = "https://rest.nexmo.com/sms/json?api_key=YOUR_API_KEY&api_secret=YOUR_API_SECRET&from=10000000000&to="+Convert.ToInt64(cellphone)+"&text=tu codigo es " + code;
+                        string uriresult = new FromWhere().SmsGateway() + "sms/json?api_key=YOUR_API_KEY&api_secret=YOUR_API_SECRET&from=10000000000&to="+Convert.ToInt64(cellphone)+"&text=tu codigo es " + code;
                         var json = wc.DownloadString(uriresult);
                         var _result = JObject.Parse(json);
 

@@ -128,7 +128,7 @@ namespace cyvelin
 						if (response.success) {
 							JsonResult jresponse = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(response.message);
 
-							DbConnect db = new DbConnect ();
+							DbConnect.DbConnect db = new DbConnect.DbConnect ();
 							var dbconn = db.InitilizeDb ();
 							using (dbconn) {
 								DbConnect.UserTable user = new DbConnect.UserTable ();
@@ -137,7 +137,7 @@ namespace cyvelin
 								user.Username =Username.Text;
 								user.Password = Password.Text;
 								user.UserId = jresponse.user_id;
-								dbconn.Insert (user);
+								dbconn.InsertOrReplace (user);
 							}
 							alliswell.RValue = true;
 						}else

@@ -222,7 +222,7 @@ namespace cyvelin
                         CheckedList.Add(model.adapter.GetItem((int)key));
                     }
                 }
-                DbConnect db = new DbConnect();
+                DbConnect.DbConnect db = new DbConnect.DbConnect();
                 using (SQLiteConnection con = db.InitilizeDb())
                 {
                     DbConnect.UserTable user = con.Get<DbConnect.UserTable>(1);

@@ -156,7 +156,7 @@ namespace cyvelin
 
         private async Task saveanyway()
         {
-            DbConnect db = new DbConnect();
+            DbConnect.DbConnect db = new DbConnect.DbConnect();
             using (SQLiteConnection con = db.InitilizeDb())
             {
                 DbConnect.UserTable user = con.Get<DbConnect.UserTable>(1);
