@@ -4,6 +4,9 @@ using System.Linq;
 using AndroidStandIn;
 using Xunit;
 
+// The phone's network switch is process-wide: no two tests run at once.
+[assembly: CollectionBehavior (DisableTestParallelization = true)]
+
 namespace cyvelin.Tests
 {
 	/// <summary>One phone, one app: the tests that use it run one at a time.</summary>

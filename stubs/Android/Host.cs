@@ -28,7 +28,26 @@ namespace AndroidStandIn
 		static readonly HashSet<Activity> menusToBuild = new HashSet<Activity> ();
 		static int shownToasts, shownApps;
 
-		public static bool NetworkUp { get; set; } = true;
+		static bool networkUp = true;
+		static readonly System.Net.IWebProxy systemProxy = System.Net.Http.HttpClient.DefaultProxy;
+
+		/// <summary>The phone's network: switched off, the connectivity service reports none and no request gets out.</summary>
+		public static bool NetworkUp {
+			get => networkUp;
+			set {
+				networkUp = value;
+				System.Net.Http.HttpClient.DefaultProxy = value ? systemProxy : new NoNetwork ();
+				System.Net.WebRequest.DefaultWebProxy = System.Net.Http.HttpClient.DefaultProxy;
+			}
+		}
+
+		// Every request, to this machine too, goes to a port where nothing listens.
+		class NoNetwork : System.Net.IWebProxy
+		{
+			public System.Net.ICredentials Credentials { get; set; }
+			public Uri GetProxy (Uri destination) => new Uri ("http://127.0.0.1:9/");
+			public bool IsBypassed (Uri host) => false;
+		}
 		public static readonly List<Activity> Stack = new List<Activity> ();
 		public static readonly List<Dialog> Dialogs = new List<Dialog> ();
 		public static readonly List<string> Toasts = new List<string> ();
