@@ -268,9 +268,8 @@ namespace AndroidStandIn
 			var all = Roots ().SelectMany (Descendants).ToList ();
 			return all.FirstOrDefault (v => ResourceTable.Name (v.Id) == key)
 				?? all.FirstOrDefault (v => (v as TextView)?.Text == key)
-				?? all.FirstOrDefault (v => (v as TextView)?.Hint == key)
-				?? throw new ArgumentException ("No hay en pantalla: " + key);
-		});
+				?? all.FirstOrDefault (v => (v as TextView)?.Hint == key);
+		}) ?? throw new ArgumentException ("No hay en pantalla: " + key);
 
 		public static void Tap (string key)
 		{
@@ -313,10 +312,10 @@ namespace AndroidStandIn
 
 		public static void Menu (string key)
 		{
+			var item = Run (() => (Current?.OptionsMenu as Android.Views.Menu)?.Items.FirstOrDefault (i => ResourceTable.Name (i.ItemId) == key || i.TitleFormatted == key))
+				?? throw new ArgumentException ("No hay en el menú: " + key);
 			Act (() => {
 				var a = Current;
-				var item = (a.OptionsMenu as Android.Views.Menu)?.Items.FirstOrDefault (i => ResourceTable.Name (i.ItemId) == key || i.TitleFormatted == key)
-					?? throw new ArgumentException ("No hay en el menú: " + key);
 				if (item.ActionProvider is ShareActionProvider share) {
 					if (share.ShareIntent != null) a.StartActivity (share.ShareIntent);
 					return;
