@@ -94,7 +94,6 @@ namespace Android.App
 		public T FindViewById<T> (int id) where T : View => FindViewById (id) as T;
 		public void Finish () => Phone.Finish (this);
 		public void RunOnUiThread (Action action) => Phone.RunOnUiThread (action);
-		public void InvalidateOptionsMenu () => Phone.InvalidateMenu (this);
 	}
 
 	public class Fragment : Java.Lang.Object
@@ -122,7 +121,6 @@ namespace Android.App
 			if (Activity != null) Phone.InvalidateMenu (Activity);
 		}
 		public void StartActivity (Intent intent) => Activity.StartActivity (intent);
-		public void StartActivity (Type type) => Activity.StartActivity (type);
 	}
 
 	public class FragmentManager : Java.Lang.Object
@@ -235,7 +233,6 @@ namespace Android.App
 			fragment.Tag = tag;
 			return this;
 		}
-		public FragmentTransaction Add (int containerViewId, Fragment fragment) => Replace (containerViewId, fragment);
 		public FragmentTransaction AddToBackStack (string name) { BackStackName = name ?? ""; return this; }
 		public FragmentTransaction SetTransition (FragmentTransit transit) => this;
 		public int Commit ()
@@ -265,7 +262,6 @@ namespace Android.App
 		public Dialog (Context context) { Context = context; }
 		public void SetTitle (string title) => Title = title;
 		public void SetCustomTitle (View view) => CustomTitle = view;
-		public void SetCancelable (bool flag) => Cancelable = flag;
 		public void Show () => Phone.ShowDialog (this);
 		public void Hide () => Phone.HideDialog (this);
 		public void Dismiss () => Phone.HideDialog (this);

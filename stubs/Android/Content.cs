@@ -23,7 +23,7 @@ namespace Android.Content
 	using Android.OS;
 
 	[Flags]
-	public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x4000000 }
+	public enum ActivityFlags { NewTask = 0x10000000 }
 
 	public abstract class Context : Java.Lang.Object
 	{
@@ -35,7 +35,6 @@ namespace Android.Content
 
 		public virtual Resources Resources => Resources.System;
 		public string PackageName => "cyvelin";
-		public virtual Context ApplicationContext => Android.App.Application.Context;
 		public string GetString (int resId) => Resources.GetString (resId);
 
 		public virtual Java.Lang.Object GetSystemService (string name)
@@ -169,12 +168,11 @@ namespace Android.OS
 	/// <summary>OnPreExecute at once, DoInBackground on a worker thread, OnPostExecute posted to the UI queue.</summary>
 	public abstract class AsyncTask : Java.Lang.Object
 	{
-		public bool IsCancelled { get; private set; }
+		public bool IsCancelled => false;
 		protected virtual void OnPreExecute () { }
 		protected abstract Java.Lang.Object DoInBackground (params Java.Lang.Object [] @params);
 		protected virtual void OnPostExecute (Java.Lang.Object result) { }
 		protected virtual void OnCancelled () { }
-		public bool Cancel (bool mayInterrupt) { IsCancelled = true; return true; }
 
 		public AsyncTask Execute (params Java.Lang.Object [] @params)
 		{
@@ -190,7 +188,7 @@ namespace Android.OS
 				}
 				Phone.Post (() => {
 					try {
-						if (IsCancelled) OnCancelled (); else OnPostExecute (result);
+						OnPostExecute (result);
 					} finally {
 						Phone.EndWork ();
 					}
@@ -214,7 +212,6 @@ namespace Android.Net
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => true;
 		public bool IsConnectedOrConnecting => true;
 	}
 
@@ -229,7 +226,7 @@ namespace Android.App
 	using Android.Content;
 
 	[Flags]
-	public enum PendingIntentFlags { UpdateCurrent = 0x8000000, OneShot = 0x40000000, Immutable = 0x4000000 }
+	public enum PendingIntentFlags { UpdateCurrent = 0x8000000 }
 
 	public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
 
@@ -277,18 +274,13 @@ namespace Android.App
 			public Builder SetSmallIcon (int icon) => this;
 			public Builder SetAutoCancel (bool autoCancel) { n.AutoCancel = autoCancel; return this; }
 			public Builder SetContentIntent (PendingIntent intent) { n.ContentIntent = intent; return this; }
-			public Builder SetDefaults (NotificationDefaults defaults) => this;
 			public Notification Build () => n;
 		}
 	}
 
-	[Flags]
-	public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
-
 	public class NotificationManager : Java.Lang.Object
 	{
 		public void Notify (int id, Notification notification) => Phone.Notify (id, notification);
-		public void Cancel (int id) => Phone.CancelNotification (id);
 	}
 }
 

@@ -233,7 +233,6 @@ namespace AndroidStandIn
 				Notifications.Add (new KeyValuePair<int, Notification> (id, n));
 			}
 		}
-		internal static void CancelNotification (int id) { lock (Notifications) Notifications.RemoveAll (p => p.Key == id); }
 
 		internal static void Schedule (long delayMillis, Action a)
 		{

@@ -77,6 +77,7 @@ namespace Java.Lang.Reflect
 	}
 }
 
+// Namespaces the app imports without using anything in them: one type each, so that they exist.
 namespace Java.IO
 {
 	public interface ISerializable : Java.Lang.IJavaObject { }

@@ -141,6 +141,7 @@ namespace Android.Text
 	}
 }
 
+// Namespaces the app imports without using anything in them: one type each, so that they exist.
 namespace Android.Text.Style { public class UnderlineSpan : Java.Lang.Object { } }
 namespace Android.Text.Method { public class LinkMovementMethod : Java.Lang.Object { } }
 namespace Android.Text.Util { public static class Linkify { } }
@@ -159,7 +160,6 @@ namespace Android.Support.V4.Widget
 	public class DrawerLayout : Android.Views.ViewGroup
 	{
 		public DrawerLayout (Context context) : base (context) { }
-		public void CloseDrawer (Android.Views.View drawer) { }
 	}
 
 	public class SwipeRefreshLayout : Android.Views.ViewGroup

@@ -17,8 +17,6 @@ namespace Android.Views
 
 	public enum DescendantFocusability { BeforeDescendants = 0, AfterDescendants = 1, BlockDescendants = 2 }
 
-	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
-
 	public class View : Java.Lang.Object
 	{
 		public interface IOnClickListener : Java.Lang.IJavaObject
@@ -34,7 +32,6 @@ namespace Android.Views
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 		public bool Enabled { get; set; } = true;
 		public bool Clickable { get; set; }
-		public ViewStates Visibility { get; set; }
 		public Android.OS.IBinder WindowToken { get; } = new Token ();
 		public event EventHandler Click;
 
@@ -48,7 +45,6 @@ namespace Android.Views
 		public void SetBackgroundResource (int resid) { }
 		public void SetPadding (int left, int top, int right, int bottom) { }
 		public void Invalidate () { }
-		public void SetOnClickListener (IOnClickListener l) => Click += (s, e) => l.OnClick (this);
 
 		public bool PerformClick ()
 		{
@@ -255,7 +251,7 @@ namespace Android.Widget
 	{
 		public sealed class ScaleType
 		{
-			public static readonly ScaleType CenterCrop = new ScaleType (), FitXy = new ScaleType (), FitCenter = new ScaleType ();
+			public static readonly ScaleType CenterCrop = new ScaleType (), FitXy = new ScaleType ();
 		}
 
 		/// <summary>What the image shows: a drawable's name or a URL (nothing is drawn).</summary>
