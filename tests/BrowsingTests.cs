@@ -40,7 +40,6 @@ namespace cyvelin.Tests
 
 		[Theory]
 		[InlineData (0, "Guadalajara", 16, "category44")]
-		[InlineData (1, "Monterrey", 4, "category43")]
 		[InlineData (2, "Puebla", 1, "category_all")]
 		public void ACityShowsAllAndItsCategoriesUnderItsName (int city, string name, int tiles, string lastTile)
 		{

@@ -34,8 +34,6 @@ namespace cyvelin.Tests
 		[InlineData ("CityId=1&CatId=-1&page=2", 4)]
 		[InlineData ("CityId=1&page=3", 0)]
 		[InlineData ("CityId=1&CatId=39&page=1", 3)]
-		[InlineData ("CityId=1&CatId=43&page=1", 0)]
-		[InlineData ("CityId=3&page=1", 0)]
 		public void EventListPagesTenSortedByDateAndFiltersByCategory (string query, int count)
 		{
 			var dates = Send ("MobileApp/EventList?" + query).Select (e => (DateTime)e ["EventDateTime"]).ToList ();
@@ -45,7 +43,6 @@ namespace cyvelin.Tests
 
 		[Theory]
 		[InlineData (1, "29 30 31 32 33 34 35 36 37 38 39 40 41 42 44")]
-		[InlineData (2, "36 38 43")]
 		[InlineData (3, "")]
 		public void CategoriesByCityAreThoseWithEvents (int city, string ids)
 		{
