@@ -19,7 +19,7 @@ namespace cyvelin.ListaJSON
 		public double Price { get; set; }
 		public int SellTickets { get; set; }
 		public string BuyTickets { get; set; }
-		public List<EventCategory> Categories { get; set; }
+		public List<CategoryModel> Categories { get; set; }
 		public string Description { get; set; }
 	}
 
@@ -27,11 +27,5 @@ namespace cyvelin.ListaJSON
 	{
 		public double lt { get; set; }
 		public double lg { get; set; }
-	}
-
-	public class EventCategory
-	{
-		public int Id { get; set; }
-		public string Name { get; set; }
 	}
 }

@@ -31,10 +31,8 @@ namespace cyvelin
 		public bool RValue { get; set; }
 	}
 
-	public class CityItemList
+	public class CityItemList : CityModel
 	{
-		public string Name { get; set; }
-		public int Id { get; set; }
 	}
 
 	public class numpickerresult
