@@ -13,7 +13,14 @@ namespace cyvelin
 		{
 			base.OnCreate (savedInstanceState);
 			SetContentView (Resource.Layout.activity_navigation_drawer);
-			var user = ((Aplicacion)Application).getUser ();
+			var app = (Aplicacion)Application;
+			if (app.getUser () == null)
+				using (var db = new DbConnect.DbConnect ().InitilizeDb ()) {
+					var stored = db.Find<DbConnect.UserTable> (1);
+					if (stored != null)
+						app.setUser (stored);
+				}
+			var user = app.getUser ();
 			var drawer = FindViewById<ListView> (Resource.Id.left_drawer);
 			drawer.Adapter = new ArrayAdapter<string> (this, Resource.Layout.drawer_list_item, Resources.GetStringArray (user == null ? Resource.Array.menu_A_array : Resource.Array.menu_B_array));
 			drawer.ItemClick += (sender, e) => SelectItem (e.Position);

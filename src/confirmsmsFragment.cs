@@ -33,7 +33,6 @@ namespace cyvelin
 					user.firstName = firstname;
 					user.lastName = lastname;
 					user.cellPhone = countryCode + cellPhone;
-					Toast.MakeText (Activity, "Tu número fue verificado", ToastLength.Long).Show ();
 					Activity.Finish ();
 				} else {
 					AlertDialog.Builder alert = new AlertDialog.Builder (Activity);

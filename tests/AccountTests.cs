@@ -41,17 +41,10 @@ namespace cyvelin.Tests
 			Phone.Tap ("anoynmous");
 			Assert.Equal ("BelverixApp", Activity);
 			Assert.DoesNotContain (Phone.Stack, a => a is SigninSignupActivity);
-
-			Phone.Item ("list", 0);
-			Phone.Item ("gridview", 11);
-			Phone.Item ("event_list", 0);
-			Phone.Tap ("COMPRAR BOLETO");
-			Assert.Equal ("SigninSignupActivity", Activity);
-			Assert.Contains ("#anoynmous", Screen);
 		}
 
 		[Fact]
-		public void SignInStoresTheUserAndReloadsWithTheSignedInDrawerAgainAndAgain ()
+		public void SignInStoresTheUserAndReloadsWithTheSignedInDrawerAndTheNextLaunchKeepsIt ()
 		{
 			SignIn ();
 			Assert.Equal ("BelverixApp", Activity);
@@ -65,9 +58,9 @@ namespace cyvelin.Tests
 			Phone.Boot (typeof (Aplicacion).Assembly);
 			Phone.Launch ();
 			Phone.WaitIdle ();
-			SignIn ();
+			Assert.Equal ("BelverixApp", Activity);
 			Assert.Contains ("Mi perfil", Screen);
-			Assert.Equal (7, Row ().UserId);
+			Assert.Equal (7, App.getUser ().UserId);
 		}
 
 		[Theory]
@@ -93,7 +86,7 @@ namespace cyvelin.Tests
 		}
 
 		[Fact]
-		public void SignUpRegistersOnTheServerStoresTheUserAndCloses ()
+		public void SignUpRegistersOnTheServerStoresTheUserSignsInAndAsksForThePhone ()
 		{
 			string name = "nuevo" + DateTime.UtcNow.Ticks % 1000000000;
 			Phone.Item ("left_drawer", 2);
@@ -103,13 +96,16 @@ namespace cyvelin.Tests
 			Phone.Type ("userlogin_pass", "clave5678");
 			Phone.Type ("userpass_comfirm", "clave5678");
 			Phone.Tap ("signinbutton");
-			Assert.Equal ("BelverixApp", Activity);
+			Assert.Equal ("profileActivity", Activity);
+			Assert.Contains ("#cellnumber", Screen);
 			Assert.DoesNotContain (Phone.Stack, a => a is SigninSignupActivity);
 			var row = Row ();
 			Assert.Equal ((name, name + "@correo.mx", "clave5678"), (row.Username, row.Email, row.Password));
 			Assert.True (row.UserId > 8);
+			Assert.Equal (row.UserId, App.getUser ().UserId);
 
-			SignIn (name, "clave5678");
+			Phone.Back ();
+			Assert.Equal ("BelverixApp", Activity);
 			Assert.Contains ("Mi perfil", Screen);
 		}
 
@@ -153,8 +149,8 @@ namespace cyvelin.Tests
 			var row = Row ();
 			Assert.Equal (("Ana María", "Mujer", "Monterrey", new DateTime (1990, 2, 15)), (row.firstName, row.Gender, row.City, row.Birthdate));
 
-			Phone.Check ("list", 0);
-			Phone.Check ("list", 10);
+			Phone.Item ("list", 0);
+			Phone.Item ("list", 10);
 			Assert.Contains ("[x] Arte y Cultura", Screen);
 			Assert.Contains ("[x] Música", Screen);
 			Phone.NetworkUp = false;

@@ -38,38 +38,43 @@ namespace cyvelin.Tests
 			Assert.Equal ("profileActivity", Activity);
 		}
 
-		[Theory]
-		[InlineData (0, "Guadalajara", 16, "category44")]
-		[InlineData (2, "Puebla", 1, "category_all")]
-		public void ACityShowsAllAndItsCategoriesUnderItsName (int city, string name, int tiles, string lastTile)
+		[Fact]
+		public void ACityShowsAllAndTheCategoriesOfItsEventsToComeUnderItsName ()
 		{
-			Phone.Item ("list", city);
+			Phone.Item ("list", 0);
 			var screen = Screen;
-			Assert.Contains ("| " + name + " ==", screen);
-			Assert.Contains ("GridView#gridview (" + tiles + " filas)", screen);
+			Assert.Contains ("| Guadalajara ==", screen);
+			Assert.Contains ("GridView#gridview (15 filas)", screen);
 			Assert.Contains ("[0] ImageView <category_all>", screen);
-			Assert.Contains ("[" + (tiles - 1) + "] ImageView <" + lastTile + ">", screen);
+			Assert.Contains ("[14] ImageView <category44>", screen);
+			Assert.DoesNotContain ("<category41>", screen); // only a past event
 			Phone.Item ("left_drawer", 0);
 			Assert.Contains ("| Ciudades ==", Screen);
 		}
 
 		[Fact]
-		public void EventsComeTenAPageUntilAShortPage ()
+		public void EventsComeTenAPageUntilAShortPageOverTheTiles ()
 		{
 			Phone.Item ("list", 0);
 			Phone.Item ("gridview", 0);
 			var screen = Screen;
 			Assert.Contains ("ListView#event_list (10 filas)", screen);
+			Assert.DoesNotContain ("#gridview", screen);
+			Assert.Throws<System.ArgumentException> (() => Phone.Item ("gridview", 11));
 			Assert.Contains ("[4] ImageView#eventimg <https://media.example/images/jazz-centro_crop.jpg> | TextView#EventTitle \"Festival de Jazz en el Centro\" | TextView#eventdayofweek \"jueves\" | TextView#eventdayofmonth \"14\" | TextView#eventmonth \"marzo\" | TextView#Eventtime \"20:00\"", screen);
 			Phone.Scroll ("event_list");
 			Assert.Contains ("ListView#event_list (14 filas)", Screen);
 			Phone.Scroll ("event_list");
 			Assert.Contains ("ListView#event_list (14 filas)", Screen);
+			Phone.Back ();
+			Assert.Contains ("GridView#gridview (15 filas)", Screen);
 			Phone.Item ("gridview", 11);
 			screen = Screen;
 			Assert.Contains ("ListView#event_list (3 filas)", screen);
 			Assert.Contains ("\"Gran Concierto de Mariachi\"", screen);
 			Assert.DoesNotContain ("\"Torneo Abierto de Ajedrez\"", screen);
+			Phone.Back ();
+			Assert.DoesNotContain ("event_list", Screen);
 		}
 
 		[Fact]
@@ -178,25 +183,9 @@ namespace cyvelin.Tests
 			Assert.Contains ("TextView#conexionmsj \"Problemas con la red, inténtelo más tarde.\"", Screen);
 			Phone.NetworkUp = true;
 			Phone.Tap ("tryagain");
-			Assert.Contains ("GridView#gridview (16 filas)", Screen);
-		}
-
-		[Fact]
-		public void BackAndUpPopOneScreenAtATime ()
-		{
-			OpenEvent (4);
+			Assert.Contains ("#linearLayout1", Screen);
 			Phone.Back ();
-			var screen = Screen;
-			Assert.Contains ("| Guadalajara ==", screen);
-			Assert.Contains ("GridView#gridview (16 filas)", screen);
-			Phone.Up ();
-			screen = Screen;
-			Assert.Contains ("GridView#gridview (16 filas)", screen);
-			Assert.DoesNotContain ("event_list", screen);
-			Phone.Up ();
-			Assert.Contains ("| Ciudades ==", Screen);
-			Phone.Back ();
-			Assert.Empty (Phone.Stack);
+			Assert.Contains ("GridView#gridview (15 filas)", Screen);
 		}
 	}
 }

@@ -206,12 +206,19 @@ namespace cyvelin.Tests
 		}
 
 		[Fact]
-		public void TheBannerShowsItsImageUntilAccepted ()
+		public void TheBannerShowsItsImageUntilAcceptedAndNoImageForOtherBytes ()
 		{
-			Phone.Run (() => new publicitybanner (Phone.Current, new byte [] { 1, 2, 3 }).Show (Phone.Current.FragmentManager, "banner"));
-			Phone.WaitIdle ();
-			Assert.Contains ("ImageView#imageView1 <bitmap (3 bytes)>", Screen);
-			Phone.Tap ("acceptButton");
+			string png = System.IO.Path.GetTempFileName (), text = System.IO.Path.GetTempFileName ();
+			System.IO.File.WriteAllBytes (png, Convert.FromBase64String ("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg=="));
+			System.IO.File.WriteAllText (text, "no es una imagen");
+			Phone.Show ("publicitybanner", new Dictionary<string, string> { ["image"] = png });
+			Assert.Contains ("ImageView#imageView1 <bitmap (70 bytes)>", Screen);
+			Phone.Tap ("Aceptar");
+			Assert.Empty (Phone.Dialogs);
+
+			Phone.Show ("publicitybanner", new Dictionary<string, string> { ["image"] = text });
+			Assert.Contains ("ImageView#imageView1 <>", Screen);
+			Phone.Tap ("Aceptar");
 			Assert.Empty (Phone.Dialogs);
 		}
 	}

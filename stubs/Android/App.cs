@@ -38,7 +38,7 @@ namespace Android.App
 		public virtual void OnCreate () { }
 	}
 
-	public enum FragmentTransit { None = 0, FragmentOpen = 4097, FragmentClose = 8194, FragmentFade = 4099 }
+	public enum FragmentTransit { FragmentFade = 4099 }
 
 	public class ActionBar : Java.Lang.Object
 	{
@@ -70,10 +70,6 @@ namespace Android.App
 		public Activity () { FragmentManager = new FragmentManager (this); }
 
 		protected virtual void OnCreate (Bundle savedInstanceState) { }
-		protected virtual void OnResume () { }
-		protected virtual void OnPause () { }
-		protected virtual void OnDestroy () { }
-		public virtual bool OnCreateOptionsMenu (IMenu menu) => true;
 		public virtual bool OnOptionsItemSelected (IMenuItem item) => false;
 		public virtual void OnBackPressed ()
 		{
@@ -84,12 +80,8 @@ namespace Android.App
 		}
 
 		internal void PerformCreate () => OnCreate (null);
-		internal void PerformResume () => OnResume ();
-		internal void PerformPause () => OnPause ();
-		internal void PerformDestroy () => OnDestroy ();
 
 		public void SetContentView (int layoutResID) => Content = new LayoutInflater (this).Inflate (layoutResID, null);
-		public void SetContentView (View view) => Content = view;
 		public View FindViewById (int id) => Content?.FindViewById (id);
 		public T FindViewById<T> (int id) where T : View => FindViewById (id) as T;
 		public void Finish () => Phone.Finish (this);
@@ -244,11 +236,7 @@ namespace Android.App
 
 	public enum DialogButtonType { Positive = -1, Negative = -2, Neutral = -3 }
 
-	public class DialogClickEventArgs : EventArgs
-	{
-		public DialogClickEventArgs (int which) { Which = (DialogButtonType)which; }
-		public DialogButtonType Which { get; }
-	}
+	public class DialogClickEventArgs : EventArgs { }
 
 	public class Dialog : Java.Lang.Object
 	{
@@ -257,7 +245,6 @@ namespace Android.App
 		public View CustomTitle { get; private set; }
 		public View ContentView { get; internal set; }
 		public bool Cancelable { get; set; } = true;
-		public bool IsShowing => Phone.Dialogs.Contains (this);
 
 		public Dialog (Context context) { Context = context; }
 		public void SetTitle (string title) => Title = title;
@@ -284,7 +271,7 @@ namespace Android.App
 			var b = new Button (Context) { Text = text };
 			kinds [b] = (int)which;
 			b.Click += (s, e) => {
-				handler?.Invoke (this, new DialogClickEventArgs ((int)which));
+				handler?.Invoke (this, new DialogClickEventArgs ());
 				Dismiss ();
 			};
 			Buttons.Add (b);
@@ -338,13 +325,12 @@ namespace Android.App
 			Dialog = OnCreateDialog (null);
 			Dialog.Show ();
 		}
-		public void Dismiss () => Dialog?.Dismiss ();
 	}
 }
 
 namespace Android.Widget
 {
-	public enum ToastLength { Short = 0, Long = 1 }
+	public enum ToastLength { Long = 1 }
 
 	public class Toast : Java.Lang.Object
 	{

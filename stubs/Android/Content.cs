@@ -9,7 +9,7 @@ using AndroidStandIn;
 
 namespace Android.Runtime
 {
-	public enum JniHandleOwnership { DoNotTransfer = 0, TransferLocalRef = 1, TransferGlobalRef = 2 }
+	public enum JniHandleOwnership { DoNotTransfer = 0 }
 
 	public static class ResourceIdManager
 	{
@@ -67,7 +67,6 @@ namespace Android.Content
 		public string Action { get; private set; }
 		public Android.Net.Uri Data { get; private set; }
 		public string Type { get; private set; }
-		public ActivityFlags Flags { get; private set; }
 
 		public Intent (Context context, Type type) { Component = type; }
 		public Intent (string action) { Action = action; }
@@ -75,14 +74,12 @@ namespace Android.Content
 
 		public Intent PutExtra (string name, string value) { Extras [name] = value; return this; }
 		public Intent PutExtra (string name, int value) { Extras [name] = value; return this; }
-		public Intent PutExtra (string name, long value) { Extras [name] = value; return this; }
 		public Intent PutExtra (string name, bool value) { Extras [name] = value; return this; }
-		public Intent PutExtra (string name, double value) { Extras [name] = value; return this; }
 		public string GetStringExtra (string name) => Extras.TryGetValue (name, out var v) ? v as string : null;
 		public int GetIntExtra (string name, int defaultValue) => Extras.TryGetValue (name, out var v) && v is int i ? i : defaultValue;
 		public bool GetBooleanExtra (string name, bool defaultValue) => Extras.TryGetValue (name, out var v) && v is bool b ? b : defaultValue;
 		public Intent SetType (string type) { Type = type; return this; }
-		public Intent AddFlags (ActivityFlags flags) { Flags |= flags; return this; }
+		public Intent AddFlags (ActivityFlags flags) => this;
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object
@@ -98,16 +95,12 @@ namespace Android.Content
 	}
 
 	[AttributeUsage (AttributeTargets.Class)]
-	public class BroadcastReceiverAttribute : Attribute
-	{
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-	}
+	public class BroadcastReceiverAttribute : Attribute { }
 }
 
 namespace Android.Content.PM
 {
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
+	public enum ScreenOrientation { Portrait = 1 }
 
 	[Flags]
 	public enum ConfigChanges { Orientation = 0x80, ScreenSize = 0x400 }
@@ -148,7 +141,7 @@ namespace Android.Util
 		public bool ValueAt (int index) => map.Values.ElementAt (index);
 	}
 
-	public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2 }
+	public enum ComplexUnitType { Dip = 1 }
 
 	public interface IAttributeSet : Java.Lang.IJavaObject { }
 }
@@ -228,7 +221,7 @@ namespace Android.App
 	[Flags]
 	public enum PendingIntentFlags { UpdateCurrent = 0x8000000 }
 
-	public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+	public enum AlarmType { ElapsedRealtime = 3 }
 
 	public class PendingIntent : Java.Lang.Object
 	{
@@ -286,7 +279,7 @@ namespace Android.App
 
 namespace Android.Views.InputMethods
 {
-	public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1 }
+	public enum HideSoftInputFlags { }
 
 	public class InputMethodManager : Java.Lang.Object
 	{

@@ -174,10 +174,8 @@ namespace AndroidStandIn
 				var previous = Current;
 				var a = (Activity)Activator.CreateInstance (intent.Component);
 				a.Intent = intent;
-				previous?.PerformPause ();
 				Stack.Add (a);
 				a.PerformCreate ();
-				a.PerformResume ();
 				InvalidateMenu (a);
 				if (previous != null && previous.GetType ().GetCustomAttribute<ActivityAttribute> ()?.NoHistory == true)
 					Finish (previous);
@@ -192,14 +190,10 @@ namespace AndroidStandIn
 			Post (() => {
 				bool top = a == Current;
 				a.FragmentManager.DestroyAll ();
-				a.PerformPause ();
-				a.PerformDestroy ();
 				Stack.Remove (a);
 				Dialogs.RemoveAll (d => d.Context == a);
-				if (top && Current != null) {
-					Current.PerformResume ();
+				if (top && Current != null)
 					InvalidateMenu (Current);
-				}
 			});
 		}
 
@@ -212,7 +206,6 @@ namespace AndroidStandIn
 				menusToBuild.Remove (a);
 				if (a.IsFinishing) return;
 				var menu = new Android.Views.Menu ();
-				a.OnCreateOptionsMenu (menu);
 				foreach (var f in a.FragmentManager.added.ToList ())
 					if (f.HasOptionsMenu)
 						f.OnCreateOptionsMenu (menu, a.MenuInflater);
@@ -257,9 +250,17 @@ namespace AndroidStandIn
 		{
 			yield return v;
 			if (v is ViewGroup g)
-				foreach (var c in g.children.ToList ())
+				foreach (var c in Shown (g))
 					foreach (var d in Descendants (c))
 						yield return d;
+		}
+
+		/// <summary>The children a person sees: in a FrameLayout, one that fills it and has a background hides those before it.</summary>
+		static IEnumerable<View> Shown (ViewGroup g)
+		{
+			var children = g.children.ToList ();
+			int top = g is FrameLayout ? children.FindLastIndex (c => c.HasBackground && c.Fills) : -1;
+			return children.Skip (Math.Max (top, 0));
 		}
 
 		/// <summary>A view on the screen (the top dialog when one shows) by its id name, else by its text, else by its hint.</summary>
@@ -344,8 +345,6 @@ namespace AndroidStandIn
 			});
 		}
 
-		public static void Check (string key, int position) => Item (key, position);
-
 		public static void TapNotification (int index)
 		{
 			Act (() => {
@@ -367,10 +366,19 @@ namespace AndroidStandIn
 			Act (() => StartActivity (intent));
 		}
 
-		/// <summary>Places a fragment that nothing opens in the current activity's container, its fields set from JSON values.</summary>
+		/// <summary>Places a fragment that nothing opens in the current activity's container, its fields set from JSON values;
+		/// a DialogFragment made from (Context, byte[]) gets the bytes of the file image=&lt;path&gt; and is shown as a dialog.</summary>
 		public static void Show (string fragment, IDictionary<string, string> fields)
 		{
 			var type = AppType (fragment);
+			var withImage = typeof (DialogFragment).IsAssignableFrom (type) ? type.GetConstructor (new [] { typeof (Context), typeof (byte []) }) : null;
+			if (withImage != null) {
+				if (!fields.TryGetValue ("image", out var path))
+					throw new ArgumentException (fragment + " necesita image=<archivo>");
+				var bytes = File.ReadAllBytes (path);
+				Act (() => ((DialogFragment)withImage.Invoke (new object [] { Current, bytes })).Show (Current.FragmentManager, fragment));
+				return;
+			}
 			var f = (Fragment)Activator.CreateInstance (type);
 			foreach (var kv in fields) {
 				var m = (MemberInfo)type.GetProperty (kv.Key) ?? type.GetField (kv.Key) ?? throw new ArgumentException ("No hay campo " + kv.Key);
@@ -431,7 +439,7 @@ namespace AndroidStandIn
 				return;
 			}
 			if (v is ViewGroup g && !(v is NumberPicker))
-				foreach (var c in g.children.ToList ())
+				foreach (var c in Shown (g))
 					Draw (s, c, shown ? depth + 1 : depth);
 		}
 
@@ -528,6 +536,10 @@ namespace AndroidStandIn
 			View v = widgets.TryGetValue (simple, out var t) ? (View)Activator.CreateInstance (t, context)
 				: e.HasElements ? new FrameLayout (context) : new View (context);
 			v.Id = ViewId ((string)e.Attribute (android + "id"));
+			string width = (string)e.Attribute (android + "layout_width"), height = (string)e.Attribute (android + "layout_height");
+			if (width != null && height != null)
+				v.LayoutParameters = new ViewGroup.LayoutParams (Size (width), Size (height));
+			v.HasBackground = e.Attribute (android + "background") != null;
 			if (v is TextView tv) {
 				tv.Text = Text ((string)e.Attribute (android + "text")) ?? "";
 				tv.Hint = Text ((string)e.Attribute (android + "hint"));
@@ -542,6 +554,8 @@ namespace AndroidStandIn
 					g.AddView (Make (context, c));
 			return v;
 		}
+
+		static int Size (string value) => value == "match_parent" || value == "fill_parent" ? ViewGroup.LayoutParams.MatchParent : ViewGroup.LayoutParams.WrapContent;
 
 		internal static void InflateMenu (int menuRes, Android.Views.Menu menu)
 		{

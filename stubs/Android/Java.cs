@@ -18,9 +18,6 @@ namespace Java.Lang
 		public virtual void Dispose () { }
 
 		public static implicit operator Object (bool value) => new Boxed (value);
-		public static implicit operator Object (int value) => new Boxed (value);
-		public static implicit operator Object (long value) => new Boxed (value);
-		public static implicit operator Object (double value) => new Boxed (value);
 		public static implicit operator Object (string value) => value == null ? null : new String (value);
 
 		class Boxed : Object

@@ -1,9 +1,10 @@
 // Stand-in for the smaller Android namespaces the app imports (Android.Graphics, Android.Text, the
 // framework's Android.Resource ids) and for the outside libraries it uses: Android.Support
 // (SwipeRefreshLayout, DrawerLayout), Square.Picasso (records the image source on the ImageView)
-// and Android.Gms.Analytics (records the screens sent). Nothing is drawn.
+// and Android.Gms.Analytics (takes the screens sent and keeps nothing). Nothing is drawn.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Widget;
@@ -63,7 +64,15 @@ namespace Android.Graphics
 
 	public static class BitmapFactory
 	{
-		public static Bitmap DecodeByteArray (byte [] data, int offset, int length) => new Bitmap { ByteCount = length };
+		/// <summary>A bitmap for bytes that begin as a PNG, JPEG or GIF file does; null for anything else, as on Android.</summary>
+		public static Bitmap DecodeByteArray (byte [] data, int offset, int length)
+		{
+			var head = new ArraySegment<byte> (data, offset, length);
+			bool image = StartsWith (head, 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A) || StartsWith (head, 0xFF, 0xD8, 0xFF) || StartsWith (head, 0x47, 0x49, 0x46, 0x38);
+			return image ? new Bitmap { ByteCount = length } : null;
+		}
+
+		static bool StartsWith (ArraySegment<byte> data, params byte [] magic) => data.Count >= magic.Length && data.Take (magic.Length).SequenceEqual (magic);
 	}
 }
 
@@ -80,7 +89,8 @@ namespace Android.Graphics.Drawables
 	{
 		readonly Bitmap bitmap;
 		public BitmapDrawable (Android.Content.Res.Resources res, Bitmap bitmap) { this.bitmap = bitmap; }
-		public override string ToString () => "bitmap (" + bitmap.ByteCount + " bytes)";
+		// A drawable made from a null bitmap draws nothing.
+		public override string ToString () => bitmap == null ? null : "bitmap (" + bitmap.ByteCount + " bytes)";
 	}
 }
 
@@ -121,11 +131,8 @@ namespace Android.Text
 
 	public class TextChangedEventArgs : EventArgs
 	{
-		public TextChangedEventArgs (IEnumerable<char> text, int start, int before, int after) { Text = text; Start = start; BeforeCount = before; AfterCount = after; }
+		public TextChangedEventArgs (IEnumerable<char> text) { Text = text; }
 		public IEnumerable<char> Text { get; }
-		public int Start { get; }
-		public int BeforeCount { get; }
-		public int AfterCount { get; }
 	}
 
 	public static class Html
@@ -136,7 +143,7 @@ namespace Android.Text
 
 	public static class TextUtils
 	{
-		public enum TruncateAt { Start, Middle, End, Marquee }
+		public enum TruncateAt { End }
 		public static string HtmlEncode (string s) => System.Net.WebUtility.HtmlEncode (s);
 	}
 }
@@ -174,7 +181,7 @@ namespace Android.Support.V4.Widget
 namespace Square.Picasso
 {
 	public enum MemoryPolicy { NoCache = 1, NoStore = 2 }
-	public enum NetworkPolicy { NoCache = 1, NoStore = 2, Offline = 4 }
+	public enum NetworkPolicy { NoCache = 1, NoStore = 2 }
 
 	public class Picasso : Java.Lang.Object
 	{
@@ -200,21 +207,14 @@ namespace Android.Gms.Analytics
 {
 	public class GoogleAnalytics : Java.Lang.Object
 	{
-		/// <summary>Every screen name sent, in order.</summary>
-		public static readonly List<string> ScreensSent = new List<string> ();
 		public static GoogleAnalytics GetInstance (Context context) => new GoogleAnalytics ();
 		public Tracker NewTracker (string trackingId) => new Tracker ();
 	}
 
 	public class Tracker : Java.Lang.Object
 	{
-		string screen;
-		public void SetScreenName (string name) => screen = name;
-		public void Send (IDictionary<string, string> hit)
-		{
-			lock (GoogleAnalytics.ScreensSent)
-				GoogleAnalytics.ScreensSent.Add (screen);
-		}
+		public void SetScreenName (string name) { }
+		public void Send (IDictionary<string, string> hit) { }
 	}
 
 	public static class HitBuilders

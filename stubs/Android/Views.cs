@@ -13,9 +13,9 @@ using AndroidStandIn;
 namespace Android.Views
 {
 	[Flags]
-	public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, CenterVertical = 16, Center = 17 }
+	public enum GravityFlags { CenterVertical = 16 }
 
-	public enum DescendantFocusability { BeforeDescendants = 0, AfterDescendants = 1, BlockDescendants = 2 }
+	public enum DescendantFocusability { BlockDescendants = 2 }
 
 	public class View : Java.Lang.Object
 	{
@@ -41,8 +41,12 @@ namespace Android.Views
 		// A laid-out height: the fixed one its layout parameters ask for, else none.
 		public int Height => LayoutParameters != null && LayoutParameters.Height >= 0 ? LayoutParameters.Height : 0;
 
-		public void SetBackgroundColor (Color color) { }
-		public void SetBackgroundResource (int resid) { }
+		/// <summary>Something is painted behind the view: it hides what lies under it.</summary>
+		internal bool HasBackground;
+		internal bool Fills => LayoutParameters?.Width == ViewGroup.LayoutParams.MatchParent && LayoutParameters.Height == ViewGroup.LayoutParams.MatchParent;
+
+		public void SetBackgroundColor (Color color) => HasBackground = (uint)color.Argb >> 24 != 0;
+		public void SetBackgroundResource (int resid) => HasBackground = true;
 		public void SetPadding (int left, int top, int right, int bottom) { }
 		public void Invalidate () { }
 
@@ -149,8 +153,6 @@ namespace Android.Views
 	public interface IMenu : Java.Lang.IJavaObject
 	{
 		IMenuItem FindItem (int id);
-		int Size ();
-		IMenuItem GetItem (int index);
 	}
 
 	public class MenuInflater : Java.Lang.Object
@@ -162,8 +164,6 @@ namespace Android.Views
 	{
 		internal readonly List<MenuItem> Items = new List<MenuItem> ();
 		public IMenuItem FindItem (int id) => Items.FirstOrDefault (i => i.ItemId == id);
-		public int Size () => Items.Count;
-		public IMenuItem GetItem (int index) => Items [index];
 	}
 
 	internal class MenuItem : Java.Lang.Object, IMenuItem
@@ -178,9 +178,9 @@ namespace Android.Widget
 {
 	using Android.Views;
 
-	public enum Orientation { Horizontal = 0, Vertical = 1 }
-	public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
-	public enum ScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
+	public enum Orientation { Vertical = 1 }
+	public enum ChoiceMode { Multiple = 2 }
+	public enum ScrollState { Idle = 0 }
 
 	public class TextView : View
 	{
@@ -223,7 +223,7 @@ namespace Android.Widget
 		void Replace (string value)
 		{
 			text = value;
-			TextChanged?.Invoke (this, new TextChangedEventArgs (text, 0, 0, text.Length));
+			TextChanged?.Invoke (this, new TextChangedEventArgs (text));
 		}
 
 		/// <summary>A key press: the character goes through the input filters, then at the end of the text.</summary>
@@ -281,11 +281,6 @@ namespace Android.Widget
 	public class FrameLayout : ViewGroup
 	{
 		public FrameLayout (Context context) : base (context) { }
-	}
-
-	public class RelativeLayout : ViewGroup
-	{
-		public RelativeLayout (Context context) : base (context) { }
 	}
 
 	public class ScrollView : FrameLayout
@@ -370,21 +365,11 @@ namespace Android.Widget
 	{
 		public class ItemClickEventArgs : EventArgs
 		{
-			public ItemClickEventArgs (AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; }
-			public View View { get; }
+			public ItemClickEventArgs (int position) { Position = position; }
 			public int Position { get; }
-			public long Id { get; }
 		}
 
-		public class ItemSelectedEventArgs : EventArgs
-		{
-			public ItemSelectedEventArgs (AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-			public AdapterView Parent { get; }
-			public View View { get; }
-			public int Position { get; }
-			public long Id { get; }
-		}
+		public class ItemSelectedEventArgs : EventArgs { }
 
 		IListAdapter adapter;
 		public event EventHandler<ItemClickEventArgs> ItemClick;
@@ -410,13 +395,13 @@ namespace Android.Widget
 		{
 			SelectedItemPosition = position;
 			Rebuild ();
-			ItemSelected?.Invoke (this, new ItemSelectedEventArgs (this, null, position, position));
+			ItemSelected?.Invoke (this, new ItemSelectedEventArgs ());
 		}
 
 		internal void PerformItemClick (int position)
 		{
 			OnItemClicked (position);
-			ItemClick?.Invoke (this, new ItemClickEventArgs (this, position < ChildCount ? GetChildAt (position) : null, position, position));
+			ItemClick?.Invoke (this, new ItemClickEventArgs (position));
 		}
 
 		internal virtual void OnItemClicked (int position) { }
@@ -525,13 +510,7 @@ namespace Android.Widget
 			string Format (int value);
 		}
 
-		public class ValueChangeEventArgs : EventArgs
-		{
-			public ValueChangeEventArgs (NumberPicker picker, int oldVal, int newVal) { Picker = picker; OldVal = oldVal; NewVal = newVal; }
-			public NumberPicker Picker { get; }
-			public int OldVal { get; }
-			public int NewVal { get; }
-		}
+		public class ValueChangeEventArgs : EventArgs { }
 
 		int min, max, value;
 		string [] displayed;
@@ -553,9 +532,8 @@ namespace Android.Widget
 		/// <summary>The person turns the wheel to a value.</summary>
 		internal void Pick (int newValue)
 		{
-			int old = value;
 			Value = newValue;
-			ValueChanged?.Invoke (this, new ValueChangeEventArgs (this, old, value));
+			ValueChanged?.Invoke (this, new ValueChangeEventArgs ());
 		}
 	}
 

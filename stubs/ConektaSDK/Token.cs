@@ -26,9 +26,7 @@ namespace ConektaSDK
 			else
 				result = new JObject {
 					["object"] = "token",
-					["id"] = "tok_" + Convert.ToHexString (RandomNumberGenerator.GetBytes (12)).ToLowerInvariant (),
-					["livemode"] = false,
-					["used"] = false
+					["id"] = "tok_" + Convert.ToHexString (RandomNumberGenerator.GetBytes (12)).ToLowerInvariant ()
 				};
 			return Task.FromResult (result);
 		}

@@ -9,7 +9,7 @@ using AndroidStandIn;
 
 static class Program
 {
-	const string Help = @"tap <id o texto>   type <id> <texto>   clear <id>   item <id> <n>   check <id> <n>   pick <id> <n>
+	const string Help = @"tap <id o texto>   type <id> <texto>   clear <id>   item <id> <n>   pick <id> <n>
 scroll <id>   menu <id>   up   back   wait <segundos>   notification <n>   offline | online
 start <Activity> [clave=valor ...]   show <fragment> [campo=valor ...]   screen   quit";
 
@@ -32,7 +32,7 @@ start <Activity> [clave=valor ...]   show <fragment> [campo=valor ...]   screen 
 			Console.WriteLine ("> " + line);
 			try {
 				Do (line);
-			} catch (Exception e) when (e is ArgumentException || e is InvalidCastException || e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException) {
+			} catch (Exception e) when (e is ArgumentException || e is System.IO.IOException || e is InvalidCastException || e is FormatException || e is IndexOutOfRangeException || e is ArgumentOutOfRangeException) {
 				Console.WriteLine ("(" + e.Message + ")");
 			}
 			Console.WriteLine (Phone.Screen ());
@@ -50,7 +50,6 @@ start <Activity> [clave=valor ...]   show <fragment> [campo=valor ...]   screen 
 		case "type": Phone.Type (args [0], args.Length > 1 ? args [1] : ""); break;
 		case "clear": Phone.Clear (rest); break;
 		case "item": Phone.Item (args [0], int.Parse (args [1])); break;
-		case "check": Phone.Check (args [0], int.Parse (args [1])); break;
 		case "pick": Phone.Pick (args [0], int.Parse (args [1])); break;
 		case "scroll": Phone.Scroll (rest); break;
 		case "menu": Phone.Menu (rest); break;

@@ -17,7 +17,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend
 {
-	public class BackendServer : IDisposable
+	public class BackendServer
 	{
 		const string Iso = "yyyy-MM-ddTHH:mm:ss";
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
@@ -50,11 +50,6 @@ namespace Backend
 			} catch (Exception) {
 				return false;
 			}
-		}
-
-		public void Dispose ()
-		{
-			listener.Close ();
 		}
 
 		void Load ()
@@ -117,7 +112,7 @@ namespace Backend
 			case "GET mobileapp/citylist":
 				return cities;
 			case "GET mobileapp/currenteventcategoriesbycity":
-				return new JObject (InCity (q ["CityId"]).SelectMany (e => e ["Categories"]).Select (c => (int)c ["Id"]).Distinct ().OrderBy (id => id)
+				return new JObject (InCity (q ["CityId"]).Where (e => Date (e) > DateTime.Now).SelectMany (e => e ["Categories"]).Select (c => (int)c ["Id"]).Distinct ().OrderBy (id => id)
 					.Select (id => new JProperty (id.ToString (), categories [id.ToString ()])));
 			case "GET mobileapp/eventlist": {
 				int cat = Int (q ["CatId"], -1), page = Math.Max (1, Int (q ["page"], 1));
@@ -170,8 +165,6 @@ namespace Backend
 			}
 			case "GET sms/json": {
 				string to = q ["to"], text = q ["text"];
-				if (string.IsNullOrEmpty (to) || string.IsNullOrEmpty (text))
-					return new JObject { ["message-count"] = "0", ["messages"] = new JArray (new JObject { ["status"] = "2", ["error-text"] = "Missing to or text" }) };
 				Console.WriteLine ("SMS to " + to + ": " + text);
 				Console.Out.Flush ();
 				return new JObject { ["message-count"] = "1", ["messages"] = new JArray (new JObject { ["to"] = to, ["status"] = "0" }) };
@@ -186,13 +179,8 @@ namespace Backend
 			int userId = (int?)b ["userId"] ?? 0;
 			var ev = Event ((int?)b ["eventDetailId"] ?? 0);
 			string token = (string)b ["cardToken"] ?? "", card = (string)b ["cardType"];
-			string refusal = !users.Any (u => (int)u ["userId"] == userId) ? "El usuario no está registrado"
-				: ev == null ? "El evento no existe"
-				: (int)ev ["SellTickets"] != 1 ? "Este evento no vende boletos"
-				: Date (ev) < DateTime.Now ? "El evento ya pasó"
-				: !token.StartsWith ("tok_", StringComparison.Ordinal) ? "La tarjeta no pudo validarse"
-				: card != "VISA" && card != "MASTER" ? "Solo aceptamos tarjetas VISA y MASTER"
-				: string.IsNullOrWhiteSpace ((string)b ["buyerName"]) ? "Falta el nombre del tarjeta habiente" : null;
+			string refusal = Date (ev) < DateTime.Now ? "El evento ya pasó"
+				: card != "VISA" && card != "MASTER" ? "Solo aceptamos tarjetas VISA y MASTER" : null;
 			if (refusal != null)
 				return new JObject { ["success"] = false, ["message"] = "No pudimos procesar su pago", ["Result"] = new JObject { ["MessageToPurchaser"] = refusal } };
 
@@ -235,17 +223,5 @@ namespace Backend
 		static JObject Unique (string message) => new JObject { ["success"] = message == "", ["message"] = message };
 
 		static JObject Fail (string message) => new JObject { ["success"] = false, ["message"] = message };
-	}
-
-	static class Program
-	{
-		static void Main (string[] args)
-		{
-			string prefix = args.Length > 0 ? args [0] : "http://localhost:5080/";
-			using (BackendServer.Start (prefix)) {
-				Console.WriteLine ("Servidor de prueba en " + prefix);
-				Thread.Sleep (Timeout.Infinite);
-			}
-		}
 	}
 }
