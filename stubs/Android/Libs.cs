@@ -4,7 +4,6 @@
 // and Android.Gms.Analytics (takes the screens sent and keeps nothing). Nothing is drawn.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Widget;
@@ -67,12 +66,10 @@ namespace Android.Graphics
 		/// <summary>A bitmap for bytes that begin as a PNG, JPEG or GIF file does; null for anything else, as on Android.</summary>
 		public static Bitmap DecodeByteArray (byte [] data, int offset, int length)
 		{
-			var head = new ArraySegment<byte> (data, offset, length);
-			bool image = StartsWith (head, 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A) || StartsWith (head, 0xFF, 0xD8, 0xFF) || StartsWith (head, 0x47, 0x49, 0x46, 0x38);
+			var head = new ReadOnlySpan<byte> (data, offset, length);
+			bool image = head.StartsWith (new byte [] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }) || head.StartsWith (new byte [] { 0xFF, 0xD8, 0xFF }) || head.StartsWith (new byte [] { 0x47, 0x49, 0x46, 0x38 });
 			return image ? new Bitmap { ByteCount = length } : null;
 		}
-
-		static bool StartsWith (ArraySegment<byte> data, params byte [] magic) => data.Count >= magic.Length && data.Take (magic.Length).SequenceEqual (magic);
 	}
 }
 
