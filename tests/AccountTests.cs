@@ -17,6 +17,18 @@ namespace cyvelin.Tests
 				return db.Get<DbConnect.UserTable> (1);
 		}
 
+		/// <summary>Fills the sign-up form from the drawer's sign-in entry and sends it.</summary>
+		static void SignUp (string email, string user, string password, string confirm)
+		{
+			Phone.Item ("left_drawer", 2);
+			Phone.Tap ("signin");
+			Phone.Type ("Email", email);
+			Phone.Type ("nombreUsuario", user);
+			Phone.Type ("userlogin_pass", password);
+			Phone.Type ("userpass_comfirm", confirm);
+			Phone.Tap ("signinbutton");
+		}
+
 		static void OpenStepTwo ()
 		{
 			SignIn ();
@@ -89,13 +101,7 @@ namespace cyvelin.Tests
 		public void SignUpRegistersOnTheServerStoresTheUserSignsInAndAsksForThePhone ()
 		{
 			string name = "nuevo" + DateTime.UtcNow.Ticks % 1000000000;
-			Phone.Item ("left_drawer", 2);
-			Phone.Tap ("signin");
-			Phone.Type ("Email", name + "@correo.mx");
-			Phone.Type ("nombreUsuario", name);
-			Phone.Type ("userlogin_pass", "clave5678");
-			Phone.Type ("userpass_comfirm", "clave5678");
-			Phone.Tap ("signinbutton");
+			SignUp (name + "@correo.mx", name, "clave5678", "clave5678");
 			Assert.Equal ("profileActivity", Activity);
 			Assert.Contains ("#cellnumber", Screen);
 			Assert.DoesNotContain (Phone.Stack, a => a is SigninSignupActivity);
@@ -115,13 +121,7 @@ namespace cyvelin.Tests
 		[InlineData ("usuario01@correo.mx", "usuario01", "clave1234", "clave1234", "El correo ya está registrado|-> El usuario ya existe")]
 		public void SignUpNamesEachProblem (string email, string user, string password, string confirm, string problems)
 		{
-			Phone.Item ("left_drawer", 2);
-			Phone.Tap ("signin");
-			Phone.Type ("Email", email);
-			Phone.Type ("nombreUsuario", user);
-			Phone.Type ("userlogin_pass", password);
-			Phone.Type ("userpass_comfirm", confirm);
-			Phone.Tap ("signinbutton");
+			SignUp (email, user, password, confirm);
 			Assert.All (problems.Split ('|'), p => Assert.Contains (p, Dialog));
 			Assert.Equal ("SigninSignupActivity", Activity);
 		}
