@@ -306,7 +306,7 @@ namespace Android.App
 		public static ProgressDialog Show (Context context, string title, string message) => Show (context, title, message, false);
 		public static ProgressDialog Show (Context context, string title, string message, bool indeterminate)
 		{
-			var p = new ProgressDialog (context) { Indeterminate = indeterminate };
+			var p = new ProgressDialog (context) { Indeterminate = indeterminate, Cancelable = false };
 			p.SetTitle (title);
 			p.SetMessage (message);
 			p.Show ();

@@ -2,6 +2,7 @@
 // connectivity (Android.Content, Android.OS, Android.Runtime, Android.Net, Android.Util): each does
 // what Android does, with the phone itself played by AndroidStandIn.Phone.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -158,7 +159,7 @@ namespace Android.OS
 		public static long ElapsedRealtime () => clock.ElapsedMilliseconds;
 	}
 
-	/// <summary>OnPreExecute at once, DoInBackground on a worker thread, OnPostExecute posted to the UI queue.</summary>
+	/// <summary>OnPreExecute at once, DoInBackground on the background thread of the tasks, OnPostExecute posted to the UI queue.</summary>
 	public abstract class AsyncTask : Java.Lang.Object
 	{
 		public bool IsCancelled => false;
@@ -167,11 +168,21 @@ namespace Android.OS
 		protected virtual void OnPostExecute (Java.Lang.Object result) { }
 		protected virtual void OnCancelled () { }
 
+		// Android runs the tasks of Execute one at a time, in their order, on one background thread;
+		// each started process has its own.
+		static BlockingCollection<Action> serial;
+
+		internal static void StartExecutor ()
+		{
+			var queue = serial = new BlockingCollection<Action> ();
+			new Thread (() => { foreach (var a in queue.GetConsumingEnumerable ()) a (); }) { IsBackground = true, Name = "AsyncTask #1" }.Start ();
+		}
+
 		public AsyncTask Execute (params Java.Lang.Object [] @params)
 		{
 			OnPreExecute ();
 			Phone.BeginWork ();
-			var worker = new Thread (() => {
+			serial.Add (() => {
 				Java.Lang.Object result;
 				try {
 					result = DoInBackground (@params);
@@ -186,8 +197,7 @@ namespace Android.OS
 						Phone.EndWork ();
 					}
 				});
-			}) { IsBackground = true, Name = "AsyncTask " + GetType ().Name };
-			worker.Start ();
+			});
 			return this;
 		}
 	}
@@ -225,12 +235,29 @@ namespace Android.App
 
 	public class PendingIntent : Java.Lang.Object
 	{
-		readonly Context context;
-		readonly Intent intent;
+		// The system keeps one PendingIntent for a request code and an intent of the same target, action
+		// and data (extras aside); UpdateCurrent gives it the newest intent's extras.
+		static readonly Dictionary<string, PendingIntent> issued = new Dictionary<string, PendingIntent> ();
+		Intent intent;
 		readonly bool broadcast;
-		PendingIntent (Context c, Intent i, bool b) { context = c; intent = i; broadcast = b; }
-		public static PendingIntent GetBroadcast (Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent (context, intent, true);
-		public static PendingIntent GetActivity (Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent (context, intent, false);
+		internal Timer Alarm;
+		PendingIntent (Intent i, bool b) { intent = i; broadcast = b; }
+		public static PendingIntent GetBroadcast (Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get (requestCode, intent, flags, true);
+		public static PendingIntent GetActivity (Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get (requestCode, intent, flags, false);
+
+		static PendingIntent Get (int requestCode, Intent intent, PendingIntentFlags flags, bool broadcast)
+		{
+			string key = broadcast + " " + requestCode + " " + intent.Component + " " + intent.Action + " " + intent.Data;
+			lock (issued) {
+				if (!issued.TryGetValue (key, out var p))
+					issued [key] = p = new PendingIntent (intent, broadcast);
+				else if (flags.HasFlag (PendingIntentFlags.UpdateCurrent))
+					p.intent = intent;
+				return p;
+			}
+		}
+
+		internal static void Forget () { lock (issued) issued.Clear (); }
 
 		public void Send ()
 		{
@@ -248,7 +275,10 @@ namespace Android.App
 		public void Set (AlarmType type, long triggerAtMillis, PendingIntent operation)
 		{
 			long delay = Math.Max (0, triggerAtMillis - Android.OS.SystemClock.ElapsedRealtime ());
-			Phone.Schedule (delay, operation.Send);
+			lock (operation) {
+				operation.Alarm?.Dispose (); // an alarm set again with the same PendingIntent replaces the earlier one
+				operation.Alarm = Phone.Schedule (delay, operation.Send);
+			}
 		}
 	}
 

@@ -71,6 +71,8 @@ namespace AndroidStandIn
 			Run (() => {
 				foreach (var t in alarms) t.Dispose ();
 				alarms.Clear ();
+				PendingIntent.Forget ();
+				Android.OS.AsyncTask.StartExecutor ();
 				Stack.Clear (); Dialogs.Clear (); Toasts.Clear (); OtherApps.Clear (); Notifications.Clear (); Crashes.Clear ();
 				shownToasts = shownApps = 0;
 				NetworkUp = true;
@@ -227,10 +229,12 @@ namespace AndroidStandIn
 			}
 		}
 
-		internal static void Schedule (long delayMillis, Action a)
+		internal static Timer Schedule (long delayMillis, Action a)
 		{
+			var t = new Timer (_ => Post (a), null, delayMillis, Timeout.Infinite);
 			lock (alarms)
-				alarms.Add (new Timer (_ => Post (a), null, delayMillis, Timeout.Infinite));
+				alarms.Add (t);
+			return t;
 		}
 
 		// ---- a person's actions ----
@@ -312,6 +316,7 @@ namespace AndroidStandIn
 
 		public static void Menu (string key)
 		{
+			NoDialog (key);
 			var item = Run (() => (Current?.OptionsMenu as Android.Views.Menu)?.Items.FirstOrDefault (i => ResourceTable.Name (i.ItemId) == key || i.TitleFormatted == key))
 				?? throw new ArgumentException ("No hay en el menú: " + key);
 			Act (() => {
@@ -332,7 +337,18 @@ namespace AndroidStandIn
 						break;
 		}
 
-		public static void Up () => Act (() => Select (Current, new Android.Views.MenuItem { ItemId = Android.Resource.Id.Home }));
+		public static void Up ()
+		{
+			NoDialog ("home");
+			Act (() => Select (Current, new Android.Views.MenuItem { ItemId = Android.Resource.Id.Home }));
+		}
+
+		// A showing dialog covers the action bar: its Up arrow and menu cannot be reached.
+		static void NoDialog (string key)
+		{
+			if (Run (() => Dialogs.Count) > 0)
+				throw new ArgumentException ("No hay en pantalla: " + key);
+		}
 
 		public static void Back ()
 		{

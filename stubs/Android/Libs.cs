@@ -171,7 +171,7 @@ namespace Android.Support.V4.Widget
 		public SwipeRefreshLayout (Context context) : base (context) { }
 		public SwipeRefreshLayout (Context context, Android.Util.IAttributeSet attrs) : base (context, attrs) { }
 		public bool Refreshing { get; set; }
-		public virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec) { }
+		protected virtual void OnMeasure (int widthMeasureSpec, int heightMeasureSpec) { }
 	}
 }
 
