@@ -17,7 +17,7 @@ namespace cyvelin
 			Intent detail = new Intent (context, typeof(EventDetailActivity));
 			detail.PutExtra ("EventId", item.DetailId);
 			detail.PutExtra ("Img", item.Image);
-			PendingIntent pendingIntent = PendingIntent.GetActivity (context, 0, detail, PendingIntentFlags.UpdateCurrent);
+			PendingIntent pendingIntent = PendingIntent.GetActivity (context, item.DetailId, detail, PendingIntentFlags.UpdateCurrent);
 
 			Notification.Builder builder = new Notification.Builder (context)
 				.SetContentTitle (title)

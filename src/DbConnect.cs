@@ -35,6 +35,14 @@ namespace DbConnect
 		public int CityId { get; set; }
 		public string Description { get; set; }
 		public string AccountType { get; set; }
+
+		/// <summary>What the Password column keeps: a salted PBKDF2 hash, never the password itself.</summary>
+		public static string HashPassword (string password)
+		{
+			byte[] salt = System.Security.Cryptography.RandomNumberGenerator.GetBytes (16);
+			byte[] hash = System.Security.Cryptography.Rfc2898DeriveBytes.Pbkdf2 (password, salt, 100000, System.Security.Cryptography.HashAlgorithmName.SHA256, 32);
+			return Convert.ToBase64String (salt) + ":" + Convert.ToBase64String (hash);
+		}
 	}
 
 	[Table ("Event")]

@@ -108,7 +108,9 @@ namespace cyvelin
 						adt.NotifyDataSetChanged ();
 					});
 				}
-				_progressDialog.Hide();
+				if (!Convert.ToBoolean (JResult ["success"].ToString ()))//the events could not be loaded: we say so
+					Toast.MakeText (ctx, "No se pudieron cargar los eventos con boletos, intenta de nuevo", ToastLength.Long).Show ();
+				_progressDialog.Dismiss();
 				
 				
 			}
@@ -174,7 +176,7 @@ namespace cyvelin
 			// Workaround for bug.
 			private bool m_MeasureCalled = false;
 			
-			public override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+			protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
 			{
 				base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
 				
@@ -202,7 +204,7 @@ namespace cyvelin
 			}
 		}
 		public static async Task<bool> askfortickets(){
-			Task.Delay(3000);
+			await Task.Delay(3000);
 			return true;
 		}
 		void OnListItemClick(object sender, AdapterView.ItemClickEventArgs e) {

@@ -322,6 +322,7 @@ namespace cyvelin
                 DbConnect.DbConnect dbEvents = new DbConnect.DbConnect();
                 using (SQLiteConnection db = dbEvents.InitilizeDb())
                 {
+                    db.BeginTransaction(); // closing the connection without Commit rolls the deletes back
                     db.Execute("delete from Ticket");
                     db.Execute("delete from EventTickets");
                     db.Execute("delete from Event");
@@ -375,6 +376,7 @@ namespace cyvelin
                         db.Insert(ticketTable);
                         db.Insert(eventTicketTable);
                     }
+                    db.Commit();
                     return true;
                 }
             }
@@ -394,7 +396,7 @@ namespace cyvelin
                     _webclient.Headers.Add(HttpRequestHeader.ContentType, "application/json");
                     String ip = new FromWhere().DomainConnect() + "api/Pay/payEvent";
 
-                    JObject urbotoken = JObject.Parse(_webclient.UploadString(new Uri(ip), "POST", jsonToken));
+                    JObject urbotoken = JObject.Parse(await _webclient.UploadStringTaskAsync(new Uri(ip), "POST", jsonToken));
                     return urbotoken;
                 }
             }
@@ -425,9 +427,9 @@ namespace cyvelin
             {
                 inputs += "->\tSelecciona el año\n";
             }
-            if (year.Text == "")
+            if (ccv.Text == "")
             {
-                inputs += "->\tSelecciona el año\n";
+                inputs += "->\tIngresa el código de seguridad\n";
             }
             if (ccv.Text != "" && month.Text != "" && year.Text != "")
             {

@@ -78,7 +78,7 @@ namespace cyvelin
 				base.OnPostExecute (result);
 				fragment.cities = cities;
 				fragment.listView.Adapter = new ArrayAdapter<string> (ctx, Android.Resource.Layout.SimpleListItem1, cities.Select (c => c.Name).ToArray ());
-				_progressDialog.Hide ();
+				_progressDialog.Dismiss ();
 			}
 		}
 	}

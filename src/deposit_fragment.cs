@@ -82,7 +82,6 @@ namespace cyvelin
                         new emailAsync(Activity,email.Text,conektaId).Execute("");
                     }
                     returndialog.Dismiss();
-                    Toast.MakeText(this._context, toastmsj, ToastLength.Long).Show();
                 };
 
                 TextView titlev = new TextView(this._context);
@@ -131,6 +130,7 @@ namespace cyvelin
                     base.OnPostExecute(result);
                     _progressDialog.Dismiss();
                     toastmsj = urbozrest.message;
+                    Toast.MakeText(ctx, toastmsj, ToastLength.Long).Show();
                 }
 
                 BelverixRestResult AskList()

@@ -64,6 +64,7 @@ namespace cyvelin
             protected override void OnPostExecute(Java.Lang.Object result)
             {
                 base.OnPostExecute(result);
+                if (url == null) return; // the event did not load: nothing to share
                  ShareActionProvider action= (ShareActionProvider)share.ActionProvider;
                 action.SetShareHistoryFileName("share_history.xml");
                 action.SetShareIntent(getDefaultShareIntent(url));
@@ -377,12 +378,17 @@ namespace cyvelin
                     ll.AddView(descriptext, weblp);
                     ll.AddView(moreinfo);
                     this.GAS.Track_App_Page(this.Class.SimpleName +" - "+item.Name);
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                 }
                 catch(Exception)
                 {
-                    _progressDialog.Hide();
-                    
+                    _progressDialog.Dismiss();
+                    if (url == "") url = null; // the share task stops waiting for an event that did not load
+                    Android.App.AlertDialog.Builder dialogo = new AlertDialog.Builder(ctx);
+                    dialogo.SetMessage("No se pudo cargar el evento, intenta de nuevo más tarde");
+                    dialogo.SetCancelable(false);
+                    dialogo.SetNeutralButton("Volver", delegate { });
+                    dialogo.Show();
                 }
             }
             private EventItem GetEventItem(int Did)
@@ -462,13 +468,13 @@ namespace cyvelin
                     if (strnum >= 1000000)
                     {
 
-                        simplenum = Convert.ToDouble(strnum / 1000000).ToString();
+                        simplenum = (Convert.ToDouble(strnum) / 1000000).ToString("0.#");
                         letter = "M";
                     }
                     else if (strnum >= 1000)
                     {
 
-                        simplenum = Convert.ToDouble(strnum / 1000).ToString();
+                        simplenum = (Convert.ToDouble(strnum) / 1000).ToString("0.#");
                         letter = "K";
                     }
                     else
@@ -590,7 +596,7 @@ namespace cyvelin
                 alarmIntent.PutExtra("title", AlertAction);
                 string jsonString = JsonConvert.SerializeObject(Event);
                 alarmIntent.PutExtra("Event", jsonString);
-                PendingIntent pendingIntent = PendingIntent.GetBroadcast(_context, 0, alarmIntent, PendingIntentFlags.UpdateCurrent);
+                PendingIntent pendingIntent = PendingIntent.GetBroadcast(_context, Event.DetailId, alarmIntent, PendingIntentFlags.UpdateCurrent);
                 AlarmManager alarmManager = (AlarmManager)_context.GetSystemService(Context.AlarmService);
                 var longTimeToNotify = (long)TimeToNotify * 1000L;
                 if (new FromWhere().TypeOfRun == "Pro")

@@ -163,7 +163,10 @@ namespace cyvelin
 			{
 				
 				base.OnPostExecute (result);
-				
+				if (ctx == null) {//the screen was left while the page was loading
+					flag_loading = false;
+					return;
+				}
 				Boolean isCancelled = base.IsCancelled;
 				try
 				{
@@ -179,12 +182,12 @@ namespace cyvelin
 						}
 						done =true;
 						
-						_progressDialog.Hide();
+						_progressDialog.Dismiss();
 						flag_loading = false;
 					}
 					else
 					{
-						_progressDialog.Hide();
+						_progressDialog.Dismiss();
 
 						if ( !ConnectionHelper.isConnectedOrConnecting(ctx) )
 						{
@@ -202,7 +205,7 @@ namespace cyvelin
 				catch (Exception e)
 				{
 					flag_loading = false;
-					_progressDialog.Hide();
+					_progressDialog.Dismiss();
 
 					if ( !ConnectionHelper.isConnectedOrConnecting(ctx) )
 					{

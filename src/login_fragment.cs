@@ -113,7 +113,7 @@ namespace cyvelin
 							user.UserId = Convert.ToInt32 (userInfo ["userId"].ToString ());
 							user.Id = 1;
 							user.Username = userInfo ["userName"].ToString();
-							user.Password = password;
+							user.Password = DbConnect.UserTable.HashPassword (password);
 							user.firstName = userInfo["firstName"].ToString();
 							user.lastName = userInfo["lastName"].ToString();
 							user.Email = userInfo["email"].ToString();
@@ -121,7 +121,7 @@ namespace cyvelin
 							dbconn.InsertOrReplace (user);
 							((Aplicacion)ctx.Application).setUser (user);
 							FM.BeginTransaction ();
-							_progressDialog.Hide ();
+							_progressDialog.Dismiss ();
 							if (ctx.Intent.GetBooleanExtra ("reload", false)) {
 								ctx.StartActivity (typeof(BelverixApp));
 								ctx.Finish ();
@@ -136,7 +136,7 @@ namespace cyvelin
 						alert.SetMessage ("Tu usuario/correo electrónico o contraseña son incorrectos");
 						alert.SetCancelable (false);
 						alert.SetNeutralButton ("Ok", delegate {	return;	});
-						_progressDialog.Hide ();
+						_progressDialog.Dismiss ();
 						alert.Show ();
 					}
 				} else {
@@ -145,7 +145,7 @@ namespace cyvelin
 					alert.SetMessage("Hay problemas con el servidor");
 					alert.SetCancelable(false);
 					alert.SetNeutralButton("Ok", delegate { return; });
-					_progressDialog.Hide ();
+					_progressDialog.Dismiss ();
 					alert.Show();
 				}
 			}
@@ -160,9 +160,8 @@ namespace cyvelin
 						client.Headers [HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
 						response = JObject.Parse (client.UploadString (url, parameters));
 					}
-				}catch(Exception ex){
-					string encontent = JsonConvert.SerializeObject(new { success = false, message=ex.Message});
-					response = JObject.Parse(encontent);
+				}catch(Exception){
+					response = null;//no answer: the connection error is told, not a wrong password
 				}
 
 				return response;

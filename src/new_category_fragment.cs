@@ -97,11 +97,11 @@ namespace cyvelin
 					imageView = new ImageView(new_category_fragment.ctx);
 					imageView.LayoutParameters = new AbsListView.LayoutParams(imgH,imgH);
 					imageView.SetScaleType (ImageView.ScaleType.CenterCrop);
-					imageView.SetImageResource (categoryList [position].image);
 
 				} else {
 					imageView = (ImageView)convertView;
 				}
+				imageView.SetImageResource (categoryList [position].image);
 
 				return imageView;
 			}
@@ -142,7 +142,17 @@ namespace cyvelin
 			protected override void OnPostExecute (Java.Lang.Object result)
 			{
 				base.OnPostExecute (result);
-
+				if (new_category_fragment.ctx == null)//the screen was left before its categories came
+					return;
+				if (item.CatList == null) {//the categories could not be loaded: we say so, with a retry
+					new_category_fragment._progressDialog.Dismiss ();
+					var fragment = new notconnected_fragment{textmessage = "No se pudieron cargar las categorías, revisa tu conexión e intenta de nuevo."};
+					var transaction = new_category_fragment.ctx.FragmentManager.BeginTransaction ();
+					transaction.Replace (Resource.Id.content_frame, fragment);
+					transaction.AddToBackStack (this.Class.Name);
+					transaction.Commit ();
+					return;
+				}
 				new_category_fragment.ctx.ActionBar.Title = item.City.Name;
 				new_category_fragment.categoryList = new List<categoryItem> ();
 				new_category_fragment.categoryList.Add (new categoryItem (-1, Resource.Drawable.category_all));
@@ -169,7 +179,7 @@ namespace cyvelin
 					trans.Commit ();
 				};
 				done = true;
-				new_category_fragment._progressDialog.Hide ();
+				new_category_fragment._progressDialog.Dismiss ();
 			}
 
 			private CityCategoriestModel GetModel (CityModel City)

@@ -78,12 +78,12 @@ namespace cyvelin
 
                 if (Convert.ToBoolean(smsresult["success"].ToString()))
                 {
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                     Toast.MakeText(ctx, "En breve recibirás un mensaje.", ToastLength.Long).Show();
                 }
                 else
                 {
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                     Toast.MakeText(ctx, "El mensaje no fue enviado, prueba de nuevo.", ToastLength.Long).Show();
                 }
             }
@@ -206,7 +206,7 @@ namespace cyvelin
             view = inflater.Inflate(Resource.Layout.registerCellphone, container, false);
 
             firstname = view.FindViewById<EditText>(Resource.Id.firstname);
-            CustomInputFilter onlyletters = new CustomInputFilter(new Regex("[a-zA-ZñÁáÉéÍíÓóÚú ]"));
+            CustomInputFilter onlyletters = new CustomInputFilter(new Regex("^[a-zA-ZñÁáÉéÍíÓóÚú ]*$"));
             firstname.SetFilters(new IInputFilter[] { onlyletters });
             string txt = ((Aplicacion)Activity.Application).getUser().firstName;
             if (txt != null)

@@ -127,7 +127,7 @@ namespace cyvelin
 						BelverixRestResult response = RegisterAsync(Username.Text, Email.Text, Password.Text);
 						if (response.success) {
 							JsonResult jresponse = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(response.message);
-
+							if (jresponse.success) {
 							DbConnect.DbConnect db = new DbConnect.DbConnect ();
 							var dbconn = db.InitilizeDb ();
 							using (dbconn) {
@@ -135,11 +135,17 @@ namespace cyvelin
 								user.Id = 1;
 								user.Email = Email.Text;
 								user.Username =Username.Text;
-								user.Password = Password.Text;
+								user.Password = DbConnect.UserTable.HashPassword (Password.Text);
 								user.UserId = jresponse.user_id;
 								dbconn.InsertOrReplace (user);
 							}
 							alliswell.RValue = true;
+							}else//the server refused the registration: we tell why
+							{
+								alliswell.Title = "Error";
+								alliswell.Message = jresponse.message;
+								alliswell.RValue = false;
+							}
 						}else
 						{
 							alliswell.Title = "Error de conexion";
@@ -181,10 +187,10 @@ namespace cyvelin
 					alert.SetMessage (alliswell.Message);
 					alert.SetCancelable (false);
 					alert.SetNeutralButton ("Volver", delegate {	return;	});
-					_progressDialog.Hide ();
+					_progressDialog.Dismiss ();
 					alert.Show ();
 				}else{
-					_progressDialog.Hide ();
+					_progressDialog.Dismiss ();
 					if (ctx.Intent.GetBooleanExtra ("reload", false)) {
 
 						ctx.StartActivity (typeof(BelverixApp));

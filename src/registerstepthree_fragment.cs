@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -32,8 +33,8 @@ namespace cyvelin
     public class AddItems : Android.OS.AsyncTask
     {
         private ProgressDialog _progressDialog;
-        private multiService _Service;
-        public List<TableItem> Model;
+        private multiService _Service = new multiService();
+        public List<TableItem> Model = new List<TableItem>();
 
         private Context _context;
         public AddItems(Context context)
@@ -47,7 +48,7 @@ namespace cyvelin
         }
         protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
         {
-            new Thread(new ThreadStart(async delegate
+            Task.Run(async delegate//the events are fetched before the task reports
             {
                 List<TableItem> result = await _Service.FetchEventListAsync(129, 0, -1);
 
@@ -59,7 +60,7 @@ namespace cyvelin
 
                     }
                 }
-            }));
+            }).Wait();
 
             return true;
 
@@ -67,7 +68,7 @@ namespace cyvelin
         protected override void OnPostExecute(Java.Lang.Object result)
         {
             base.OnPostExecute(result);
-            _progressDialog.Hide();
+            _progressDialog.Dismiss();
         }
     }
     public class registerstepthree_fragment : Android.App.Fragment
@@ -190,12 +191,12 @@ namespace cyvelin
                 base.OnPostExecute(result);
                 if (done)
                 {
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                     _context.Finish();
                 }
                 else
                 {
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                     var builder = new Android.App.AlertDialog.Builder(_context);
                     builder.SetTitle("Error");
                     builder.SetMessage("Nose pudo enviar la informacion intenta de nuevo mas tarde");

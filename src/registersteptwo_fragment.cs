@@ -124,7 +124,7 @@ namespace cyvelin
                             ft.Replace(Resource.Id.content_frame, thisone);
                             Activity.RunOnUiThread(() =>
                             {
-                                busy.Hide();
+                                busy.Dismiss();
                                 ft.Commit();
                             });
                         })).Start();
@@ -138,13 +138,25 @@ namespace cyvelin
                     busy = ProgressDialog.Show(Activity, "Espera por favor", "Guardando datos", true);
                     new Thread(new ThreadStart(async delegate
                     {
-                        await saveanyway();
+                        try
+                        {
+                            await saveanyway();
+                        }
+                        catch (Exception)//nothing was stored: we say so and stay on this step
+                        {
+                            Activity.RunOnUiThread(() =>
+                            {
+                                busy.Dismiss();
+                                Toast.MakeText(Activity, "No se pudieron guardar tus datos, intenta de nuevo", ToastLength.Long).Show();
+                            });
+                            return;
+                        }
                         registerstepthree_fragment thisone = new registerstepthree_fragment();
                         FragmentTransaction ft = FragmentManager.BeginTransaction();
                         ft.Replace(Resource.Id.content_frame, thisone);
                         Activity.RunOnUiThread(() =>
                         {
-                            busy.Hide();
+                            busy.Dismiss();
                             ft.Commit();
                         });
                     })).Start();
@@ -201,11 +213,11 @@ namespace cyvelin
                     {
                         CDL.Add(item.Name, item.Id);
                     }
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                 }
                 else
                 {
-                    _progressDialog.Hide();
+                    _progressDialog.Dismiss();
                     if (!ConnectionHelper.isConnectedOrConnecting(ctx))
                     {
                         notconnected_fragment thisone = new notconnected_fragment();
@@ -353,6 +365,7 @@ namespace cyvelin
 
             public override Dialog OnCreateDialog(Bundle savedState)
             {
+                res = null;//no date of an earlier dialog
                 var today = System.DateTime.Now;
                 var view = ((LayoutInflater)_context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.dateformat, null);
                 var day = view.FindViewById<NumberPicker>(Resource.Id.day);
@@ -469,7 +482,7 @@ namespace cyvelin
                     return new numpickerresult()
                     {
                         Boolean = how,
-                        Date = DateToCompare.Date.ToString("dd/MM/yyyy")
+                        Date = DateToCompare.Date.ToString("dd/MM/yyyy", new CultureInfo("es-MX"))
                     };
                 }
                 catch (Exception)

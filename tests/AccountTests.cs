@@ -63,8 +63,9 @@ namespace cyvelin.Tests
 			Assert.DoesNotContain (Phone.Stack, a => a is SigninSignupActivity);
 			Assert.Contains ("Mi perfil", Screen);
 			var row = Row ();
-			Assert.Equal (new object [] { 7, "usuario01", "clave1234", "Ana", "López", "525512345678" },
-				new object [] { row.UserId, row.Username, row.Password, row.firstName, row.lastName, row.cellPhone });
+			Assert.Equal (new object [] { 7, "usuario01", "Ana", "López", "525512345678" },
+				new object [] { row.UserId, row.Username, row.firstName, row.lastName, row.cellPhone });
+			Assert.DoesNotContain ("clave1234", row.Password); // only a salted hash of it
 			Assert.Equal ("usuario01", App.getUser ().Username);
 
 			Phone.Boot (typeof (Aplicacion).Assembly);
@@ -78,7 +79,7 @@ namespace cyvelin.Tests
 		[Theory]
 		[InlineData ("", "", true, "los campos deben estar llenados")]
 		[InlineData ("usuario01", "mala1234", true, "Tu usuario/correo electrónico o contraseña son incorrectos")]
-		[InlineData ("usuario01", "clave1234", false, "Tu usuario/correo electrónico o contraseña son incorrectos")]
+		[InlineData ("usuario01", "clave1234", false, "Hay problemas con el servidor")]
 		public void SignInRefusesEmptyFieldsAWrongPasswordAndNoAnswer (string user, string password, bool network, string message)
 		{
 			Phone.NetworkUp = network;
@@ -106,7 +107,8 @@ namespace cyvelin.Tests
 			Assert.Contains ("#cellnumber", Screen);
 			Assert.DoesNotContain (Phone.Stack, a => a is SigninSignupActivity);
 			var row = Row ();
-			Assert.Equal ((name, name + "@correo.mx", "clave5678"), (row.Username, row.Email, row.Password));
+			Assert.Equal ((name, name + "@correo.mx"), (row.Username, row.Email));
+			Assert.DoesNotContain ("clave5678", row.Password);
 			Assert.True (row.UserId > 8);
 			Assert.Equal (row.UserId, App.getUser ().UserId);
 
@@ -128,6 +130,17 @@ namespace cyvelin.Tests
 
 		[Fact]
 		public void ProfileStepsStoreStepTwoAndStepThreeFinishesOnceItsCallGoesThrough ()
+		{
+			// a phone set to German writes dates with dots: the birthdate must be stored all the same
+			System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo ("de-DE");
+			try {
+				StepTwoAndThree ();
+			} finally {
+				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo ("es-MX");
+			}
+		}
+
+		static void StepTwoAndThree ()
 		{
 			OpenStepTwo ();
 			Phone.Type ("fullname", "Ana María");

@@ -83,7 +83,7 @@ namespace cyvelin.Tests
 			OpenEvent (4);
 			var screen = Screen;
 			Assert.Contains ("TextView#eventTitleText \"Festival de Jazz en el Centro\"", screen);
-			Assert.Contains ("TextView#eventFacebookValue \"1\"", screen);
+			Assert.Contains ("TextView#eventFacebookValue \"1.5\"", screen);
 			Assert.Contains ("TextView#eventFacebookLetter \"K\"", screen);
 			Assert.Contains ("TextView \"Jueves 14 de Marzo del 2030 - 08:00 PM\"", screen);
 			Assert.Contains ("<a href='http://maps.google.com/?ll=20.6767,-103.3443&amp;q=20.6767,-103.3443' >Teatro Degollado - Guadalajara, Jalisco</a>", screen);
@@ -100,7 +100,7 @@ namespace cyvelin.Tests
 		}
 
 		[Theory]
-		[InlineData (6, "2", "M", "$450.00", "<a href='https://boletos.example/carrera-nocturna' >Comprar boletos</a>")]
+		[InlineData (6, "2.5", "M", "$450.00", "<a href='https://boletos.example/carrera-nocturna' >Comprar boletos</a>")]
 		[InlineData (3, "210", "", "Gratis", null)]
 		public void CountsPriceAndTicketLinkFollowTheEvent (int row, string facebook, string letter, string price, string link)
 		{
@@ -152,17 +152,24 @@ namespace cyvelin.Tests
 		}
 
 		[Fact]
-		public void AReminderComesBackAsANotificationThatOpensTheEvent ()
+		public void RemindersOfTwoEventsComeBackAsNotificationsThatOpenTheirEvent ()
 		{
 			OpenEvent (2);
 			Phone.Tap ("Recuérdame de este evento");
 			Phone.Tap ("btnsave");
 			Assert.Equal ("Recordatorio creado", Dialog);
 			Phone.Tap ("Cerrar");
-			for (int i = 0; i < 60 && Phone.Run (() => Phone.Notifications.Count) == 0; i++)
+			Phone.Back ();
+			Phone.Item ("event_list", 4);
+			Phone.Tap ("Recuérdame de este evento");
+			Phone.Pick ("number_picker", 2);
+			Phone.Tap ("btnsave");
+			Phone.Tap ("Cerrar");
+			for (int i = 0; i < 80 && Phone.Run (() => Phone.Notifications.Count) < 2; i++)
 				Thread.Sleep (250);
 			Phone.WaitIdle ();
 			Assert.Contains ("notificación 0: belverix - Faltan 1 hora(s) para el evento Caminata Solidaria", Screen);
+			Assert.Contains ("notificación 1: belverix - Faltan 2 hora(s) para el evento Festival de Jazz en el Centro", Screen);
 			Phone.TapNotification (0);
 			Assert.Equal ("EventDetailActivity", Activity);
 			Assert.Contains ("TextView#eventTitleText \"Caminata Solidaria\"", Screen);
@@ -181,11 +188,23 @@ namespace cyvelin.Tests
 			Phone.Tap ("tryagain");
 			// beneath it, the list's own check on creation had already put its message
 			Assert.Contains ("TextView#conexionmsj \"Problemas con la red, inténtelo más tarde.\"", Screen);
+			Phone.Tap ("tryagain");
+			Assert.Contains ("TextView#conexionmsj \"No se pudieron cargar las categorías, revisa tu conexión e intenta de nuevo.\"", Screen);
 			Phone.NetworkUp = true;
 			Phone.Tap ("tryagain");
 			Assert.Contains ("#linearLayout1", Screen);
 			Phone.Back ();
 			Assert.Contains ("GridView#gridview (15 filas)", Screen);
+		}
+
+		[Fact]
+		public void AnEventThatCannotBeLoadedSaysSoAndTheAppGoesOn ()
+		{
+			Phone.Start ("EventDetailActivity", new Dictionary<string, string> { ["EventId"] = "1" }); // no such event
+			Assert.Equal ("No se pudo cargar el evento, intenta de nuevo más tarde", Dialog);
+			Phone.Tap ("Volver");
+			Phone.Up ();
+			Assert.Contains ("[0] TextView \"Guadalajara\"", Screen); // its tasks still run
 		}
 	}
 }

@@ -120,7 +120,7 @@ namespace cyvelin.Tests
 			SignIn ();
 			OpenJazzFestival ();
 			Phone.Tap ("paybtn");
-			Assert.Equal ("->\tIngresa nombre del tarjeta habiente\n->\tIngresa el numero de tarjeta\n->\tSelecciona el mes\n->\tSelecciona el año\n->\tSelecciona el año\n", Dialog);
+			Assert.Equal ("->\tIngresa nombre del tarjeta habiente\n->\tIngresa el numero de tarjeta\n->\tSelecciona el mes\n->\tSelecciona el año\n->\tIngresa el código de seguridad\n", Dialog);
 		}
 
 		public static IEnumerable<object []> Refusals ()
@@ -178,11 +178,11 @@ namespace cyvelin.Tests
 			Phone.Type ("emailText", "correo.mx");
 			Assert.Contains ("TextView#mssgTxtvw \"\"", Screen);
 			Phone.Tap ("done_button");
-			Assert.True (string.IsNullOrEmpty (Phone.Toasts.Single ()));
+			Assert.Equal ("Boleto reenviado a ana@correo.mx", Phone.Toasts.Single ());
 			Phone.Tap ("resentbtn");
 			Phone.Type ("emailText", "otro@correo.mx");
 			Phone.Tap ("done_button");
-			Assert.Equal ("Boleto reenviado a ana@correo.mx", Phone.Toasts.Last ());
+			Assert.Equal ("Boleto reenviado a otro@correo.mx", Phone.Toasts.Last ());
 
 			Phone.Tap ("cancelbtn");
 			Assert.Equal ("eventActivity", Activity);
