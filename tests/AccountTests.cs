@@ -132,11 +132,12 @@ namespace cyvelin.Tests
 		public void ProfileStepsStoreStepTwoAndStepThreeFinishesOnceItsCallGoesThrough ()
 		{
 			// a phone set to German writes dates with dots: the birthdate must be stored all the same
+			var language = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
 			System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo ("de-DE");
 			try {
 				StepTwoAndThree ();
 			} finally {
-				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo ("es-MX");
+				System.Globalization.CultureInfo.DefaultThreadCurrentCulture = language;
 			}
 		}
 
