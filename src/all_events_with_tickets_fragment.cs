@@ -57,7 +57,7 @@ namespace cyvelin
 			m.Execute ("");
 
 			ListView listView = view.FindViewById<ListView>(Resource.Id.event_list);
-			adt = new TicketAdapter ((Activity)Activity);
+			adt = new TicketAdapter (Activity);
 
 			listView.Adapter = adt;
 			listView.ItemClick += OnListItemClick;

@@ -227,10 +227,9 @@ namespace cyvelin
 
                     Button bt = new Button(ctx);
                     bt.Text = "Recuérdame de este evento";
-                    var buybt = bt as Button;
-                    buybt.SetTextColor(Color.White);
-                    buybt.SetBackgroundResource(Resource.Drawable.button_normal);
-                    buybt.Click += iv;
+                    bt.SetTextColor(Color.White);
+                    bt.SetBackgroundResource(Resource.Drawable.button_normal);
+                    bt.Click += iv;
 
                     Picasso.With(ctx).Load(Resource.Mipmap.calendario).Resize(bpx, bpx).Into(ViewOne);
                     ViewOne.SetScaleType(ImageView.ScaleType.FitXy);
@@ -242,7 +241,7 @@ namespace cyvelin
                     trAnio.SetPadding(padding, padding, 0, 0);
                     trAnio.AddView(ViewOne);
                     fccl.AddView(TextOne, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
-                    fccl.AddView(buybt);
+                    fccl.AddView(bt);
                     trAnio.AddView(fccl, lpTableRow);
                     hl.EventDetails.AddView(trAnio, lpTableLayout);
 
@@ -270,10 +269,9 @@ namespace cyvelin
                     fbcl.SetPadding(padding, 0, 0, 0);
                     Button b = new Button(ctx);
                     b.Text = "COMPRAR BOLETO";
-                    var but = b as Button;
-                    but.SetTextColor(Color.White);
-                    but.SetBackgroundResource(Resource.Drawable.button_normal);
-                    but.Click += iw;
+                    b.SetTextColor(Color.White);
+                    b.SetBackgroundResource(Resource.Drawable.button_normal);
+                    b.Click += iw;
 
                     Picasso.With(ctx).Load(Resource.Mipmap.buy_icon).Resize(bpx, bpx).Into(viewbuy);
 
@@ -288,7 +286,7 @@ namespace cyvelin
                     fbcl.AddView(Tvprice, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
                     trbuy.AddView(viewbuy);
                     if (item.SellTickets == 1)
-                        fbcl.AddView(but);
+                        fbcl.AddView(b);
                     trbuy.AddView(fbcl, lpTableRow);
                     hl.EventDetails.AddView(trbuy);
 
@@ -602,7 +600,7 @@ namespace cyvelin
                 if (new FromWhere().TypeOfRun == "Pro")
                    alarmManager.Set(AlarmType.ElapsedRealtime, SystemClock.ElapsedRealtime() + longTimeToNotify, pendingIntent);
                 else
-                    alarmManager.Set(AlarmType.ElapsedRealtime, SystemClock.ElapsedRealtime() + (long)10000, pendingIntent);
+                    alarmManager.Set(AlarmType.ElapsedRealtime, SystemClock.ElapsedRealtime() + 10000L, pendingIntent);
             }
         }
     }

@@ -278,7 +278,7 @@ namespace cyvelin
 					// End has been reached
 				{
 					flag_loading =true;
-					LM = new LoadMore(items,cityid,(int?)categoryId,currentpage,done);
+					LM = new LoadMore(items,cityid,categoryId,currentpage,done);
 					LM.Execute("greg");
 				}
 			}

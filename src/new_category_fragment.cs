@@ -189,7 +189,7 @@ namespace cyvelin
 				try {
 					using (WebClient client = new WebClient ()) {
 						object json = JsonConvert.DeserializeObject (client.DownloadString (new FromWhere().DomainConnect()+"MobileApp/CurrentEventCategoriesByCity?CityId=" + City.Id));
-						string test = ((object)json).ToString ();
+						string test = json.ToString ();
 						foreach (KeyValuePair<int,string> cat in JsonConvert.DeserializeObject<Dictionary<int, string>>(test)) {
 							catlist.Add (new CategoryModel (cat.Key, cat.Value));
 						}

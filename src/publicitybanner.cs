@@ -77,7 +77,7 @@ namespace cyvelin
 			Drawable drawable = new BitmapDrawable (Resources, BitmapFactory.DecodeByteArray (imagenbyte,0,imagenbyte.Length));
 			image.SetImageDrawable (drawable);
 
-			var btnAceptarDialog = (Button)view.FindViewById<Button>(Resource.Id.acceptButton);
+			var btnAceptarDialog = view.FindViewById<Button>(Resource.Id.acceptButton);
 			var para = btnAceptarDialog.LayoutParameters;
 
 			var builder = new AlertDialog.Builder (_context);

@@ -27,7 +27,7 @@ namespace cyvelin
 			siguiente.Click += delegate {
 				registersteptwo_fragment regi = new registersteptwo_fragment ();
 				FragmentTransaction FT = FragmentManager.BeginTransaction ();
-				FT.Replace (Resource.Id.content_frame, (Fragment)regi);
+				FT.Replace (Resource.Id.content_frame, regi);
 				FT.Commit ();
 			};
 

@@ -220,7 +220,7 @@ namespace cyvelin
                     int key = model.Checked.KeyAt(i);
                     if (model.Checked.ValueAt(i))
                     {
-                        CheckedList.Add(model.adapter.GetItem((int)key));
+                        CheckedList.Add(model.adapter.GetItem(key));
                     }
                 }
                 DbConnect.DbConnect db = new DbConnect.DbConnect();
@@ -230,7 +230,7 @@ namespace cyvelin
                     string[] s1 = new string[CheckedList.Count];
                     for (int k = 0; k < CheckedList.Count; k++)
                     {
-                        s1[k] = (string)CheckedList[k];
+                        s1[k] = CheckedList[k];
                     }
                     List<Dictionary<string, int>> _alist = new List<Dictionary<string, int>>();
                     foreach (string item in s1)

@@ -37,14 +37,14 @@ namespace cyvelin
 			loginbut.Click += delegate {
 				login_fragment llf = new login_fragment ();
 				FragmentTransaction FT = FragmentManager.BeginTransaction ();
-				FT.Replace (Resource.Id.content_frame, (Fragment)llf);
+				FT.Replace (Resource.Id.content_frame, llf);
 				FT.AddToBackStack ("welcome_fragment");
 				FT.Commit ();
 			};
 			signupbut.Click += delegate {
 				register_fragment llf = new register_fragment ();
 				FragmentTransaction FT = FragmentManager.BeginTransaction ();
-				FT.Replace (Resource.Id.content_frame, (Fragment)llf);
+				FT.Replace (Resource.Id.content_frame, llf);
 				FT.AddToBackStack ("welcome_fragment");
 				FT.Commit ();
 			};
