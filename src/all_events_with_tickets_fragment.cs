@@ -53,8 +53,7 @@ namespace cyvelin
 			actionbar.SetHomeButtonEnabled (true);
 			View view = inflater.Inflate(Resource.Layout.eventlist, container, false);
 
-			LoadInfoTask m = new LoadInfoTask ();
-			m.Execute ("");
+			new LoadInfoTask ().Execute ("");
 
 			ListView listView = view.FindViewById<ListView>(Resource.Id.event_list);
 			adt = new TicketAdapter (Activity);
@@ -99,7 +98,6 @@ namespace cyvelin
 			protected override void OnPostExecute (Java.Lang.Object result)
 			{
 				base.OnPostExecute (result);
-				Boolean isCancelled = base.IsCancelled;
 
 				foreach (JToken myevent in (JResult ["eventInfo"] as JArray)) {
 					ctx.RunOnUiThread (() => {
@@ -211,7 +209,6 @@ namespace cyvelin
 			DbConnect.EventTable temp = items [e.Position];
 
 			Intent Intent = new Intent (this.Activity, typeof (ticketsActivity));
-			var que = JsonConvert.SerializeObject (true);
 			Intent.PutExtra ("new", true);
 			Intent.PutExtra ("eventDetailId", temp.eventDetailId);
 			Intent.PutExtra ("eventNameString", temp.eventName);

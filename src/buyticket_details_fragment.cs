@@ -396,14 +396,12 @@ namespace cyvelin
                     _webclient.Headers.Add(HttpRequestHeader.ContentType, "application/json");
                     String ip = new FromWhere().DomainConnect() + "api/Pay/payEvent";
 
-                    JObject urbotoken = JObject.Parse(await _webclient.UploadStringTaskAsync(new Uri(ip), "POST", jsonToken));
-                    return urbotoken;
+                    return JObject.Parse(await _webclient.UploadStringTaskAsync(new Uri(ip), "POST", jsonToken));
                 }
             }
             catch (Exception excepcion)
             {
-                JObject urbotoken = JObject.Parse("{\"success\" : \"false\",\"message\" : \"No pudimos procesar su pago\",\"tickets\" : \"\"}");
-                return urbotoken;
+                return JObject.Parse("{\"success\" : \"false\",\"message\" : \"No pudimos procesar su pago\",\"tickets\" : \"\"}");
             }
         }
 

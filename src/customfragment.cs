@@ -33,8 +33,7 @@ namespace cyvelin
                 thisone.textmessage = "Problemas con la red, inténtelo más tarde.";
                 FragmentTransaction ft = FragmentManager.BeginTransaction();
                 ft.Replace(Resource.Id.content_frame, thisone);
-                string name = this.Class.Name;
-                ft.AddToBackStack(name);
+                ft.AddToBackStack(this.Class.Name);
                 ft.Commit();
             }
         }

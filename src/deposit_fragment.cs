@@ -144,8 +144,7 @@ namespace cyvelin
                         using (WebClient wc = new WebClient())
                         {
                             wc.Headers.Add(HttpRequestHeader.ContentType, "application/json");
-                            var a = wc.UploadString(wsapi, json);
-                            response = JsonConvert.DeserializeObject<BelverixRestResult>(JsonConvert.DeserializeObject(a).ToString());
+                            response = JsonConvert.DeserializeObject<BelverixRestResult>(JsonConvert.DeserializeObject(wc.UploadString(wsapi, json)).ToString());
                         }
                     }
                     catch (Exception)
@@ -166,18 +165,15 @@ namespace cyvelin
             var view = inflater.Inflate(Resource.Layout.deposit_ticket_layout, container, false);
 
             DbConnect.DbConnect DB = new DbConnect.DbConnect();
-            var db = DB.InitilizeDb();
-            using (db)
+            using (var db = DB.InitilizeDb())
             {
-                var a = db.Table<DbConnect.UserTable>();
-                if (!pause && a.Count() > 0) {
+                if (!pause && db.Table<DbConnect.UserTable>().Count() > 0) {
                     user = ((Aplicacion)Activity.Application).getUser();
                  }
             }
             WebView web = view.FindViewById<WebView>(Resource.Id.webview);
             web.SetPadding(0, 0, 0, 0);
-            string html = ticket.html;
-            web.LoadData(html, "text/html; charset=utf-8",null);
+            web.LoadData(ticket.html, "text/html; charset=utf-8",null);
 
             view.FindViewById<Button>(Resource.Id.resentbtn).Click += Resent_Click;
             view.FindViewById<Button>(Resource.Id.cancelbtn).Click += Cancel_Click;
@@ -186,7 +182,7 @@ namespace cyvelin
 
         private void Cancel_Click(object sender, EventArgs e)
         {
-            var _progressDialog = ProgressDialog.Show(Activity, "", "Cargando");
+            ProgressDialog.Show(Activity, "", "Cargando");
             Activity.Finish();
         }
 

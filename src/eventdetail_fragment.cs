@@ -188,14 +188,11 @@ namespace cyvelin
                     string datetostrmonth = string.Format("{0:MMMM}", dateValue);
                     string monthtostr = char.ToUpper(datetostrmonth.First()) + datetostrmonth.Remove(0, 1);
                     url = "http://events.example/Events/-e" + item.Id;
-                    var culture = new CultureInfo("en-US");
 
                     var bpx = new ConvertTo(ctx, 30).Pixels();
                     var WidthPixels = ctx.Resources.DisplayMetrics.WidthPixels;
                     var padding = new ConvertTo(ctx, 10).Pixels();
-                    var dpi = ctx.Resources.DisplayMetrics.Xdpi;
                     int texviewWidth = WidthPixels - new ConvertTo(ctx, 100).Pixels();
-                    int trPad = new ConvertTo(ctx, 10).Pixels();
 
                     var lpTableRow = new TableRow.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent);
                     var lpTableLayout = new TableLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
@@ -213,9 +210,8 @@ namespace cyvelin
                     hl.EventTitle.Text = item.Name;
                     
                     Picasso.With(ctx).Load("https://media.example/images/" + item.Image + "_crop.jpg").Into(hl.EventImage);
-                    var displayWidth = ctx.Resources.DisplayMetrics.WidthPixels;
                     var layoutParams = hl.EventImage.LayoutParameters;
-                    layoutParams.Height = displayWidth / 2;
+                    layoutParams.Height = WidthPixels / 2;
                     hl.EventImage.LayoutParameters = layoutParams;
                     TableRow trAnio = new TableRow(ctx);
                    
@@ -437,8 +433,6 @@ namespace cyvelin
                 if ((ctx.Application as Aplicacion).getUser()!=null)
                 {
                     Intent intent = new Intent(ctx, typeof(ticketsActivity));
-                    string Serializedball;
-                    Serializedball = JsonConvert.SerializeObject(true);
                     intent.PutExtra("new", true);
                     intent.PutExtra("eventDetailId", item.DetailId);
                     intent.PutExtra("eventNameString", item.Name);

@@ -83,7 +83,6 @@ namespace cyvelin
 				
 				view.SetBackgroundColor(Android.Graphics.Color.White);
 				listView = view.FindViewById<ListView>(Resource.Id.event_list);
-				DateTime t = DateTime.Now;
 				LM = new LoadMore(items, CityId, CategoryId, currentpage,done);
 				LM.Execute ("greg");
 				adt = new HomeScreenAdapter();
@@ -167,7 +166,6 @@ namespace cyvelin
 					flag_loading = false;
 					return;
 				}
-				Boolean isCancelled = base.IsCancelled;
 				try
 				{
 					if (items2.Count() > 0)
@@ -195,8 +193,7 @@ namespace cyvelin
 							var transaction = ctx.FragmentManager.BeginTransaction();
 									
 							transaction.Replace(Resource.Id.content_frame,fragment);
-							var ta = this.Class.Name;
-							transaction.AddToBackStack(ta);
+							transaction.AddToBackStack(this.Class.Name);
 							transaction.Commit();
 						}
 						
@@ -213,8 +210,7 @@ namespace cyvelin
 						var transaction = ctx.FragmentManager.BeginTransaction();
 								
 						transaction.Replace(Resource.Id.content_frame,fragment);
-						var ta = this.Class.Name;
-						transaction.AddToBackStack(ta);
+						transaction.AddToBackStack(this.Class.Name);
 						transaction.Commit();
 					}
 				}
@@ -232,7 +228,7 @@ namespace cyvelin
 						var uri=new Uri(url);
 						var json=wc.DownloadString(uri);
 						string erasetext = JsonConvert.DeserializeObject (json).ToString ();									
-						List<EventListItemModel> events = JsonConvert.DeserializeObject<List<EventListItemModel>> (erasetext.ToString());								
+						List<EventListItemModel> events = JsonConvert.DeserializeObject<List<EventListItemModel>> (erasetext);								
 						if (events.Count > 0) {
 							foreach (EventListItemModel tempModel in events) {
 								latest.Add(new TableItem(tempModel.DetailId,tempModel.Name,tempModel.EventDateTime.ToString(),tempModel.Image));
@@ -350,7 +346,6 @@ namespace cyvelin
 				
 				View view = convertView;// re-use an existing view, if one is available
 				int width = ctx.Resources.DisplayMetrics.WidthPixels;
-				int height = ctx.Resources.DisplayMetrics.HeightPixels;
 				if (view == null)
 				{
 					view = layoutInflater.Inflate(Resource.Layout.eventitem, null);
@@ -380,7 +375,6 @@ namespace cyvelin
 			public void OnItemClick(AdapterView parent, View view, int position, long id)
 			{
 				
-				ICursor item = (ICursor)adt.GetItem(position);
 			}
 			
 			public void OnClick(View v)

@@ -107,8 +107,7 @@ namespace cyvelin
 						
 						JObject userInfo = (response ["userInfo"] as JObject);
 						DbConnect.DbConnect db = new DbConnect.DbConnect ();
-						var dbconn = db.InitilizeDb ();
-						using (dbconn) {
+						using (var dbconn = db.InitilizeDb ()) {
 							DbConnect.UserTable user = new DbConnect.UserTable ();
 							user.UserId = Convert.ToInt32 (userInfo ["userId"].ToString ());
 							user.Id = 1;

@@ -174,8 +174,7 @@ namespace cyvelin
 					fragment.CityName = this.item.City.Name;
 					var trans = new_category_fragment.ctx.FragmentManager.BeginTransaction ();
 					trans.Replace (Resource.Id.linearLayout1, fragment);
-					var name = new_category_fragment.ctx.Class.Name;
-					trans.AddToBackStack (name);
+					trans.AddToBackStack (new_category_fragment.ctx.Class.Name);
 					trans.Commit ();
 				};
 				done = true;
@@ -189,8 +188,7 @@ namespace cyvelin
 				try {
 					using (WebClient client = new WebClient ()) {
 						object json = JsonConvert.DeserializeObject (client.DownloadString (new FromWhere().DomainConnect()+"MobileApp/CurrentEventCategoriesByCity?CityId=" + City.Id));
-						string test = json.ToString ();
-						foreach (KeyValuePair<int,string> cat in JsonConvert.DeserializeObject<Dictionary<int, string>>(test)) {
+						foreach (KeyValuePair<int,string> cat in JsonConvert.DeserializeObject<Dictionary<int, string>>(json.ToString ())) {
 							catlist.Add (new CategoryModel (cat.Key, cat.Value));
 						}
 						model.City = City;

@@ -61,8 +61,6 @@ namespace cyvelin
 		{
 			var metrics = Resources.DisplayMetrics;
 			int width = metrics.WidthPixels;
-			int height = metrics.HeightPixels;
-			double density = metrics.Density;
 			int wi = (int)(width * .9);
 			int hi = (int)(wi * 1.5);
 			// inflate the dialog layout
@@ -78,7 +76,6 @@ namespace cyvelin
 			image.SetImageDrawable (drawable);
 
 			var btnAceptarDialog = view.FindViewById<Button>(Resource.Id.acceptButton);
-			var para = btnAceptarDialog.LayoutParameters;
 
 			var builder = new AlertDialog.Builder (_context);
 			builder.SetView (view);  

@@ -279,10 +279,9 @@ namespace cyvelin
                 new SendSMS(Activity,code.ToString(), rgx.Match(countrycode.Text)+cellnumber.Text).Execute();
 
                 confirmsmsFragment newFragment = new confirmsmsFragment() { countryCode = rgx.Match(countrycode.Text).ToString(), cellPhone = cellnumber.Text, firstname = firstname.Text, lastname = lastname.Text,internalCode= code.ToString() };
-                string tag = this.Class.Name;
                 FragmentTransaction transaction = this.FragmentManager.BeginTransaction();
                 transaction.Replace(Resource.Id.window, newFragment);
-                transaction.AddToBackStack(tag);
+                transaction.AddToBackStack(this.Class.Name);
                 transaction.Commit();
             }
             else

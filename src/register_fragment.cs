@@ -129,8 +129,7 @@ namespace cyvelin
 							JsonResult jresponse = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(response.message);
 							if (jresponse.success) {
 							DbConnect.DbConnect db = new DbConnect.DbConnect ();
-							var dbconn = db.InitilizeDb ();
-							using (dbconn) {
+							using (var dbconn = db.InitilizeDb ()) {
 								DbConnect.UserTable user = new DbConnect.UserTable ();
 								user.Id = 1;
 								user.Email = Email.Text;

@@ -149,8 +149,7 @@ namespace cyvelin
         {
             StepThreeModel Dmodel = new StepThreeModel() { adapter = _adapter, Checked = _Checked, _list = __list };
             
-            RegisterStepThree CheckData = new RegisterStepThree(Activity, _Service, Dmodel);
-            CheckData.Execute("greg");
+            new RegisterStepThree(Activity, _Service, Dmodel).Execute("greg");
         }
         public class StepThreeModel
         {

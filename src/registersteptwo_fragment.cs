@@ -41,8 +41,7 @@ namespace cyvelin
         public override void OnPause()
         {
             base.OnPause();
-            Aplicacion MyApp = (Aplicacion)Activity.Application;
-            MyApp.closeKeyboard(Activity);
+            ((Aplicacion)Activity.Application).closeKeyboard(Activity);
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -100,8 +99,7 @@ namespace cyvelin
             };
 
 
-            LoadCityList cityss = new LoadCityList(Activity, FragmentManager, cityl);
-            cityss.Execute("");
+            new LoadCityList(Activity, FragmentManager, cityl).Execute("");
             stepthree.Click += (a, s) =>
             {
 
@@ -224,8 +222,7 @@ namespace cyvelin
                         thisone.textmessage = "Sin acceso a internet, revisa tu conexión e intenta de nuevo.";
                         FragmentTransaction ft = FM.BeginTransaction();
                         ft.Replace(Resource.Id.content_frame, thisone);
-                        string name = this.Class.Name;
-                        ft.AddToBackStack(name);
+                        ft.AddToBackStack(this.Class.Name);
                         ft.Commit();
                     }
 
