@@ -251,7 +251,7 @@ namespace cyvelin
             {
 
 
-                View view = ((LayoutInflater)_context.GetSystemService("layout_inflater")).Inflate(Resource.Layout.number_picker, null);
+                View view = ((LayoutInflater)_context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.number_picker, null);
                 var numberPicker = view.FindViewById<NumberPicker>(Resource.Id.numberpicker);
                 numberPicker.MaxValue = _max;
                 numberPicker.MinValue = 0;

@@ -491,7 +491,7 @@ namespace cyvelin
             }
             public override Dialog OnCreateDialog(Bundle savedState)
             {
-                View view = ((LayoutInflater)_context.GetSystemService("layout_inflater")).Inflate(Resource.Layout.number_pick, null);
+                View view = ((LayoutInflater)_context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.number_pick, null);
 
                 NumberPicker picker = view.FindViewById<NumberPicker>(Resource.Id.number_picker);
                 picker.MinValue = 1;
