@@ -179,14 +179,14 @@ namespace cyvelin
                 try
                 {
                     DateTime dateValue = DateTime.Parse(item.EventDateTime);
-                    string datetostr = string.Format("{0:dddd}", dateValue);
-                    string datetostr1 = new System.Globalization.CultureInfo("en-US").TextInfo.ToTitleCase(datetostr);
+                    string dayOfWeek = string.Format("{0:dddd}", dateValue);
+                    string dayOfWeekWithFirstLetterCap = new System.Globalization.CultureInfo("en-US").TextInfo.ToTitleCase(dayOfWeek);
 
-                    string datetostr2 = string.Format("{0:dd}", dateValue);
-                    string datetostr3 = new System.Globalization.CultureInfo("en-US").TextInfo.ToTitleCase(datetostr2);
+                    string dayOfMonth = string.Format("{0:dd}", dateValue);
+                    string dayOfMonthWithFirstLetterCap = new System.Globalization.CultureInfo("en-US").TextInfo.ToTitleCase(dayOfMonth);
 
-                    string datetostrmonth = string.Format("{0:MMMM}", dateValue);
-                    string monthtostr = char.ToUpper(datetostrmonth.First()) + datetostrmonth.Remove(0, 1);
+                    string month = string.Format("{0:MMMM}", dateValue);
+                    string monthWithFirstLetterCap = char.ToUpper(month.First()) + month.Remove(0, 1);
                     url = "http://events.example/Events/-e" + item.Id;
 
                     var bpx = new ConvertTo(ctx, 30).Pixels();
@@ -197,15 +197,15 @@ namespace cyvelin
                     var lpTableRow = new TableRow.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent);
                     var lpTableLayout = new TableLayout.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
                     //detalles
-                    var fiteralone = new SocialCount(item.FC);
-                    hl.EventFC.Text = fiteralone.simplenum;
-                    hl.EventFL.Text = fiteralone.letter;
-                    var secondeliter = new SocialCount(item.TC);
-                    hl.EventTC.Text = secondeliter.simplenum;
-                    hl.EventTL.Text =  secondeliter.letter;
-                    var thirdeliter = new SocialCount(item.GC);
-                    hl.EventGC.Text = thirdeliter.simplenum;
-                    hl.EventGL.Text = thirdeliter.letter;
+                    var facebookCount = new SocialCount(item.FC);
+                    hl.EventFC.Text = facebookCount.simplenum;
+                    hl.EventFL.Text = facebookCount.letter;
+                    var twitterCount = new SocialCount(item.TC);
+                    hl.EventTC.Text = twitterCount.simplenum;
+                    hl.EventTL.Text =  twitterCount.letter;
+                    var googleCount = new SocialCount(item.GC);
+                    hl.EventGC.Text = googleCount.simplenum;
+                    hl.EventGL.Text = googleCount.letter;
 
                     hl.EventTitle.Text = item.Name;
                     
@@ -215,59 +215,59 @@ namespace cyvelin
                     hl.EventImage.LayoutParameters = layoutParams;
                     TableRow trAnio = new TableRow(ctx);
                    
-                    var fccl = new LinearLayout(ctx);
-                    fccl.Orientation = Orientation.Vertical;
-                    fccl.SetPadding(padding, 0, 0, 0);
+                    var dateLayout = new LinearLayout(ctx);
+                    dateLayout.Orientation = Orientation.Vertical;
+                    dateLayout.SetPadding(padding, 0, 0, 0);
                     ImageView ViewOne = new ImageView(ctx);
                     TextView TextOne = new TextView(ctx);
 
-                    Button bt = new Button(ctx);
-                    bt.Text = "Recuérdame de este evento";
-                    bt.SetTextColor(Color.White);
-                    bt.SetBackgroundResource(Resource.Drawable.button_normal);
-                    bt.Click += iv;
+                    Button reminderbtn = new Button(ctx);
+                    reminderbtn.Text = "Recuérdame de este evento";
+                    reminderbtn.SetTextColor(Color.White);
+                    reminderbtn.SetBackgroundResource(Resource.Drawable.button_normal);
+                    reminderbtn.Click += Reminderbtn_Click;
 
                     Picasso.With(ctx).Load(Resource.Mipmap.calendario).Resize(bpx, bpx).Into(ViewOne);
                     ViewOne.SetScaleType(ImageView.ScaleType.FitXy);
                     TextOne.SetTextAppearance(ctx, Resource.Style.TextSubtitle);
-                    TextOne.Text = datetostr1 + " " + datetostr3 + " de " + monthtostr + " del " + string.Format("{0:yyyy}", dateValue) + " - " + dateValue.ToString("hh:mm tt", new System.Globalization.CultureInfo("en-US"));
+                    TextOne.Text = dayOfWeekWithFirstLetterCap + " " + dayOfMonthWithFirstLetterCap + " de " + monthWithFirstLetterCap + " del " + string.Format("{0:yyyy}", dateValue) + " - " + dateValue.ToString("hh:mm tt", new System.Globalization.CultureInfo("en-US"));
                     TextOne.SetPadding(0, 0, 0, 0);
                     TextOne.SetMaxLines(2);
                     TextOne.Ellipsize = Android.Text.TextUtils.TruncateAt.End;
                     trAnio.SetPadding(padding, padding, 0, 0);
                     trAnio.AddView(ViewOne);
-                    fccl.AddView(TextOne, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
-                    fccl.AddView(bt);
-                    trAnio.AddView(fccl, lpTableRow);
+                    dateLayout.AddView(TextOne, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
+                    dateLayout.AddView(reminderbtn);
+                    trAnio.AddView(dateLayout, lpTableRow);
                     hl.EventDetails.AddView(trAnio, lpTableLayout);
 
                     TableRow trUbic = new TableRow(ctx);
                     ImageView viewtwoubic = new ImageView(ctx);
                     Picasso.With(ctx).Load(Resource.Mipmap.ubic_icon).Resize(bpx, bpx).Into(viewtwoubic);
-                    WebView textviewtwoubic = new WebView(ctx);
+                    WebView webviewubic = new WebView(ctx);
                     string address = item.VenueName + " - " + item.CityName + ", " + item.StateName;
-                    textviewtwoubic.SetPadding(padding, 0, 0, 0);
-                    textviewtwoubic.Clickable = true;
+                    webviewubic.SetPadding(padding, 0, 0, 0);
+                    webviewubic.Clickable = true;
                     string mapHref = "http://maps.google.com/?ll=" + item.VenueLocation.lt + "," + item.VenueLocation.lg + "&q=" + item.VenueLocation.lt + "," + item.VenueLocation.lg;
                     string lien = "<a href='" + TextUtils.HtmlEncode(mapHref) + "' >" + TextUtils.HtmlEncode(address) + "</a>";
-                    textviewtwoubic.LoadDataWithBaseURL("file:///android_asset/", lien, "text/html", "UTF-8", null);
+                    webviewubic.LoadDataWithBaseURL("file:///android_asset/", lien, "text/html", "UTF-8", null);
 
                     trUbic.AddView(viewtwoubic);
                     trUbic.SetPadding(padding, padding, 0, 0);
-                    trUbic.AddView(textviewtwoubic, lpTableRow);
+                    trUbic.AddView(webviewubic, lpTableRow);
                     hl.EventDetails.AddView(trUbic);
 
                     TableRow trbuy = new TableRow(ctx);
                     ImageView viewbuy = new ImageView(ctx);
 
-                    var fbcl = new LinearLayout(ctx);
-                    fbcl.Orientation = Orientation.Vertical;
-                    fbcl.SetPadding(padding, 0, 0, 0);
-                    Button b = new Button(ctx);
-                    b.Text = "COMPRAR BOLETO";
-                    b.SetTextColor(Color.White);
-                    b.SetBackgroundResource(Resource.Drawable.button_normal);
-                    b.Click += iw;
+                    var priceLayout = new LinearLayout(ctx);
+                    priceLayout.Orientation = Orientation.Vertical;
+                    priceLayout.SetPadding(padding, 0, 0, 0);
+                    Button buybtn = new Button(ctx);
+                    buybtn.Text = "COMPRAR BOLETO";
+                    buybtn.SetTextColor(Color.White);
+                    buybtn.SetBackgroundResource(Resource.Drawable.button_normal);
+                    buybtn.Click += Buybtn_Click;
 
                     Picasso.With(ctx).Load(Resource.Mipmap.buy_icon).Resize(bpx, bpx).Into(viewbuy);
 
@@ -279,11 +279,11 @@ namespace cyvelin
                     Tvprice.Ellipsize = Android.Text.TextUtils.TruncateAt.End;
 
                     trbuy.SetPadding(padding, padding, 0, 0);
-                    fbcl.AddView(Tvprice, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
+                    priceLayout.AddView(Tvprice, new LinearLayout.LayoutParams(texviewWidth, ViewGroup.LayoutParams.WrapContent));
                     trbuy.AddView(viewbuy);
                     if (item.SellTickets == 1)
-                        fbcl.AddView(b);
-                    trbuy.AddView(fbcl, lpTableRow);
+                        priceLayout.AddView(buybtn);
+                    trbuy.AddView(priceLayout, lpTableRow);
                     hl.EventDetails.AddView(trbuy);
 
                     if (item.BuyTickets != null)
@@ -294,8 +294,8 @@ namespace cyvelin
 
                         WebView webviewbuys = new WebView(ctx);
                         webviewbuys.Clickable = true;
-                        string stre = "<a href='" + TextUtils.HtmlEncode(item.BuyTickets.ToString()) + "' >Comprar boletos</a>";
-                        webviewbuys.LoadDataWithBaseURL("file:///android_asset/", stre, "text/html", "UTF-8", null);
+                        string buyLink = "<a href='" + TextUtils.HtmlEncode(item.BuyTickets.ToString()) + "' >Comprar boletos</a>";
+                        webviewbuys.LoadDataWithBaseURL("file:///android_asset/", buyLink, "text/html", "UTF-8", null);
                         webviewbuys.SetPadding(padding, 0, 0, 0);
                         trbuys.SetPadding(padding, padding, 0, 0);
                         trbuys.AddView(viewbuys);
@@ -393,8 +393,8 @@ namespace cyvelin
                     using (var client = new WebClient())
                     {
                         string Source = new FromWhere().DomainConnect() + "MobileApp/EventDetailPage?" + "EventDetailId=" + Did;
-                        var respone = client.DownloadString(Source);
-                        var json = JsonConvert.DeserializeObject(respone);
+                        var response = client.DownloadString(Source);
+                        var json = JsonConvert.DeserializeObject(response);
                         item = JsonConvert.DeserializeObject<EventItem>(json.ToString());
                     }
                 }
@@ -405,7 +405,7 @@ namespace cyvelin
                 return item;
             }
 
-            void iv(object b, EventArgs e)
+            void Reminderbtn_Click(object b, EventArgs e)
             {
                 DateTime now = DateTime.Now;
                 DateTime event_hour = Convert.ToDateTime(item.EventDateTime);
@@ -428,7 +428,7 @@ namespace cyvelin
 
             }
             
-            void iw(object b, EventArgs e)
+            void Buybtn_Click(object b, EventArgs e)
             {
                 if ((ctx.Application as Aplicacion).getUser()!=null)
                 {
