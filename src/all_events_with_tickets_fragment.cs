@@ -141,9 +141,9 @@ namespace cyvelin
 			}
 			
 		}
-		private class RunnableAnonymousInnerClassHelper : Java.Lang.Object, Java.Lang.IRunnable
+		private class FetchEventListRunnable : Java.Lang.Object, Java.Lang.IRunnable
 		{
-			public RunnableAnonymousInnerClassHelper()
+			public FetchEventListRunnable()
 			{
 				Console.WriteLine("*** Runnable created");
 			}
@@ -254,10 +254,10 @@ namespace cyvelin
 				var dayofmonth = String.Format("{0:dd}", info);
 				var dayofmonthWithFirstLetterCap = new CultureInfo("en-US").TextInfo.ToTitleCase(dayofmonth);
 				
-				var mont = String.Format("{0:MMMM}", info);
-				var montwith = mont.First().ToString().ToUpper() + mont.Remove(0, 1);
+				var month = String.Format("{0:MMMM}", info);
+				var monthWithFirstLetterCap = month.First().ToString().ToUpper() + month.Remove(0, 1);
 
-				view.FindViewById<TextView> (Resource.Id.EventPrice).Text = dayOfWeekWithFirstLetterCap + " " + dayofmonthWithFirstLetterCap + " de " + montwith+" del "+String.Format("{0:yyyy}", info) + " - " + info.ToString ("hh:mm tt", CultureInfo.CreateSpecificCulture ("en-US"));
+				view.FindViewById<TextView> (Resource.Id.EventPrice).Text = dayOfWeekWithFirstLetterCap + " " + dayofmonthWithFirstLetterCap + " de " + monthWithFirstLetterCap+" del "+String.Format("{0:yyyy}", info) + " - " + info.ToString ("hh:mm tt", CultureInfo.CreateSpecificCulture ("en-US"));
 				view.FindViewById<TextView> (Resource.Id.booknow).Text = "Comprar Boletos";
 				view.FindViewById<TextView> (Resource.Id.place).Text = item.eventCity;
 				view.FindViewById<TextView>(Resource.Id.EventTitle).Text=item.eventName;

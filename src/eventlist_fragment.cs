@@ -123,16 +123,16 @@ namespace cyvelin
 
 		public class LoadMore : AsyncTask{
 
-			private List<TableItem> items1;
-			private List<TableItem> items2;
+			private List<TableItem> listItems;
+			private List<TableItem> pageItems;
 			int cityid=-1;
 			int categoryid=-1;
 			int page=1;
 			bool done;
 
 			public  LoadMore(List<TableItem> _items, int city, int? category,int? _page,bool _done){
-				items1 = _items;
-				items2 = new List<TableItem>();
+				listItems = _items;
+				pageItems = new List<TableItem>();
 				categoryid = category ?? -1;
 				cityid = city;
 				page = _page ?? 1;
@@ -149,8 +149,8 @@ namespace cyvelin
 			}
 			protected override Java.Lang.Object DoInBackground (params Java.Lang.Object[] @params)
 			{
-				items2 = GetItemsFromUrl (new FromWhere().DomainConnect()+"MobileApp/EventList?CityId="+cityid+"&CatId="+ categoryid+"&page="+ page);
-				if (items2.Count < 10) {
+				pageItems = GetItemsFromUrl (new FromWhere().DomainConnect()+"MobileApp/EventList?CityId="+cityid+"&CatId="+ categoryid+"&page="+ page);
+				if (pageItems.Count < 10) {
 					findmore = false;
 				} else {
 					findmore = true;
@@ -168,12 +168,12 @@ namespace cyvelin
 				}
 				try
 				{
-					if (items2.Count() > 0)
+					if (pageItems.Count() > 0)
 					{
-						foreach (TableItem item in items2) 
+						foreach (TableItem item in pageItems) 
 						{
 							ctx.RunOnUiThread (() => {
-								items1.Add (item);
+								listItems.Add (item);
 								adt.NotifyDataSetChanged();
 							});
 
