@@ -453,9 +453,9 @@ namespace cyvelin
             {
                 ConektaSDK.Conekta.PublicKey = new FromWhere().conektaKey();
                 ConektaSDK.Conekta.collectDevice();
-                var _strdata = new ConektaSDK.Card(ownername.Text, cardnumber.Text, ccv.Text, month.Text, year.Text);
+                var card = new ConektaSDK.Card(ownername.Text, cardnumber.Text, ccv.Text, month.Text, year.Text);
                 ConektaSDK.Token conektatoken = new ConektaSDK.Token();
-                response = await conektatoken.Create(_strdata);
+                response = await conektatoken.Create(card);
                 if (response["object"].ToString() == "error")
                 {
                     AlertDialog.Builder alert = new AlertDialog.Builder(Activity);

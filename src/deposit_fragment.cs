@@ -122,7 +122,7 @@ namespace cyvelin
                 }
                 protected override Java.Lang.Object DoInBackground(params Java.Lang.Object[] @params)
                 {
-                    urbozrest = AskList();
+                    urbozrest = ForwardEmail();
                     return true;
                 }
                 protected override void OnPostExecute(Java.Lang.Object result)
@@ -133,7 +133,7 @@ namespace cyvelin
                     Toast.MakeText(ctx, toastmsj, ToastLength.Long).Show();
                 }
 
-                BelverixRestResult AskList()
+                BelverixRestResult ForwardEmail()
                 {
                     BelverixRestResult response = new BelverixRestResult();
                     var wsapi = new FromWhere().DomainConnect() + "api/pay/ForwardEmail";

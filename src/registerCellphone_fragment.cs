@@ -208,18 +208,18 @@ namespace cyvelin
             firstname = view.FindViewById<EditText>(Resource.Id.firstname);
             CustomInputFilter onlyletters = new CustomInputFilter(new Regex("^[a-zA-ZñÁáÉéÍíÓóÚú ]*$"));
             firstname.SetFilters(new IInputFilter[] { onlyletters });
-            string txt = ((Aplicacion)Activity.Application).getUser().firstName;
-            if (txt != null)
+            string storedFirstName = ((Aplicacion)Activity.Application).getUser().firstName;
+            if (storedFirstName != null)
             {
-                firstname.Text = txt;
+                firstname.Text = storedFirstName;
             }
 
             lastname = view.FindViewById<EditText>(Resource.Id.lastname);
             lastname.SetFilters(new IInputFilter[] { onlyletters });
-            string txt2 = ((Aplicacion)Activity.Application).getUser().lastName;
-            if (txt2 != null)
+            string storedLastName = ((Aplicacion)Activity.Application).getUser().lastName;
+            if (storedLastName != null)
             {
-                lastname.Text = txt2;
+                lastname.Text = storedLastName;
             }
             
             countrycode = view.FindViewById<TextView>(Resource.Id.countrycode);

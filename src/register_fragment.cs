@@ -124,7 +124,7 @@ namespace cyvelin
 					
 					if(errors=="")
 					{
-						BelverixRestResult response = RegisterAsync(Username.Text, Email.Text, Password.Text);
+						BelverixRestResult response = Register(Username.Text, Email.Text, Password.Text);
 						if (response.success) {
 							JsonResult jresponse = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonResult>(response.message);
 							if (jresponse.success) {
@@ -203,7 +203,7 @@ namespace cyvelin
 			{
 				return System.Text.RegularExpressions.Regex.IsMatch(email, @"\A(?:[a-z0-9!#$%&'*+/=?^_`{|}~-]+(?:\.[a-z0-9!#$%&'*+/=?^_`{|}~-]+)*@(?:[a-z0-9](?:[a-z0-9-]*[a-z0-9])?\.)+[a-z0-9](?:[a-z0-9-]*[a-z0-9])?)\Z", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 			}
-			public BelverixRestResult RegisterAsync(string username,string email,string password)
+			public BelverixRestResult Register(string username,string email,string password)
 			{
 				BelverixRestResult response = null;
 				string url = new FromWhere ().DomainConnect () + "MobileApp/Register";

@@ -135,7 +135,7 @@ namespace cyvelin
                 _progressDialog.SetTitle("Guardando Datos");
                 _progressDialog.SetMessage("Espere...");
 
-                loginWithAsyncTask(Checked,adapter,_list);
+                saveWithAsyncTask(Checked,adapter,_list);
             };
             okButton.SetBackgroundColor(Color.Rgb(247, 99, 60));
             okButton.SetTextAppearance(Activity, 16974255);
@@ -145,7 +145,7 @@ namespace cyvelin
             return view;
 
         }
-        private void loginWithAsyncTask(SparseBooleanArray _Checked,ArrayAdapter<String> _adapter, Dictionary<string, int> __list)
+        private void saveWithAsyncTask(SparseBooleanArray _Checked,ArrayAdapter<String> _adapter, Dictionary<string, int> __list)
         {
             StepThreeModel Dmodel = new StepThreeModel() { adapter = _adapter, Checked = _Checked, _list = __list };
             
@@ -226,13 +226,13 @@ namespace cyvelin
                 using (SQLiteConnection con = db.InitilizeDb())
                 {
                     DbConnect.UserTable user = con.Get<DbConnect.UserTable>(1);
-                    string[] s1 = new string[CheckedList.Count];
+                    string[] checkedNames = new string[CheckedList.Count];
                     for (int k = 0; k < CheckedList.Count; k++)
                     {
-                        s1[k] = CheckedList[k];
+                        checkedNames[k] = CheckedList[k];
                     }
                     List<Dictionary<string, int>> _alist = new List<Dictionary<string, int>>();
-                    foreach (string item in s1)
+                    foreach (string item in checkedNames)
                     {
                         int _id = 0;
                         model._list.TryGetValue(item, out _id);

@@ -469,16 +469,16 @@ namespace cyvelin
             {
                 try
                 {
-                    var how = true;
+                    var valid = true;
                     DateTime DateToCompare = new DateTime(y, m, d);
                     if (DateToCompare.Date > System.DateTime.Now.Date)
                     {
-                        how = false;
+                        valid = false;
                     }
 
                     return new numpickerresult()
                     {
-                        Boolean = how,
+                        Boolean = valid,
                         Date = DateToCompare.Date.ToString("dd/MM/yyyy", new CultureInfo("es-MX"))
                     };
                 }
