@@ -35,16 +35,16 @@ namespace cyvelin
 				Activity.Finish();
 			};
 			loginbut.Click += delegate {
-				login_fragment llf = new login_fragment ();
+				login_fragment loginFragment = new login_fragment ();
 				FragmentTransaction FT = FragmentManager.BeginTransaction ();
-				FT.Replace (Resource.Id.content_frame, llf);
+				FT.Replace (Resource.Id.content_frame, loginFragment);
 				FT.AddToBackStack ("welcome_fragment");
 				FT.Commit ();
 			};
 			signupbut.Click += delegate {
-				register_fragment llf = new register_fragment ();
+				register_fragment registerFragment = new register_fragment ();
 				FragmentTransaction FT = FragmentManager.BeginTransaction ();
-				FT.Replace (Resource.Id.content_frame, llf);
+				FT.Replace (Resource.Id.content_frame, registerFragment);
 				FT.AddToBackStack ("welcome_fragment");
 				FT.Commit ();
 			};
